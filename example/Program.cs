@@ -1,0 +1,154 @@
+// The console host: it plays Unity's part. It builds each scene's objects in code, runs the
+// frames and feeds the typed commands to the game as a player's input.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+
+public static class Program
+{
+	public const float FrameTime = 1.0f / 30.0f;
+
+	public static void RegisterScenes()
+	{
+		MenuScenes.Register();
+		MapScenes.Register();
+		VillageScene.Register();
+	}
+
+	public static int Main(string[] args)
+	{
+		for (int i = 0; i + 1 < args.Length; i += 2)
+		{
+			if (args[i] == "--prefs") PlayerPrefs.FilePath = args[i + 1];
+			if (args[i] == "--bundles")
+			{
+				InformationExchanger.GetPointer().m_UseBundles = true;
+				InformationExchanger.GetPointer().m_BundlePathPrefix = args[i + 1];
+			}
+			if (args[i] == "--debug-memory") InformationExchanger.GetPointer().m_DebugMemory = args[i + 1] == "on";
+		}
+		RegisterScenes();
+		Engine.LoadNow("MainMenu");
+		Engine.Step(FrameTime);
+
+		string line;
+		while (!Application.quitRequested && (line = Console.ReadLine()) != null)
+		{
+			string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0) continue;
+			if (words[0] == "quit") break;
+			string error = Run(words);
+			if (error != null) Console.WriteLine(error);
+		}
+		return 0;
+	}
+
+	// one command; returns what went wrong, or null
+	public static string Run(string[] words)
+	{
+		string arg = words.Length > 1 ? string.Join(" ", words, 1, words.Length - 1) : null;
+		switch (words[0])
+		{
+			case "press": return Press(arg);
+			case "touch": return Touch(words);
+			case "wait": Wait(float.Parse(arg ?? "1", CultureInfo.InvariantCulture)); return null;
+			case "show": Console.Write(Show()); return null;
+		}
+		return "commands: press NAME | touch NAME | touch X Z | wait SECONDS | show | quit";
+	}
+
+	public static void Wait(float seconds)
+	{
+		for (float t = 0; t < seconds - 0.0001f; t += FrameTime) Engine.Step(FrameTime);
+	}
+
+	public static string Press(string name)
+	{
+		foreach (GameObject go in Engine.SceneObjects)
+		{
+			AutoSpriteControlBase control = (AutoSpriteControlBase)go.GetComponent(typeof(AutoSpriteControlBase));
+			if (go.name == name && control != null && IsVisible(go.transform))
+			{
+				control.Press();
+				Wait(0.5f);
+				return null;
+			}
+		}
+		return "no visible control " + name;
+	}
+
+	public static string Touch(string[] words)
+	{
+		Vector3 point;
+		if (words.Length == 3)
+		{
+			point = new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), 0, float.Parse(words[2], CultureInfo.InvariantCulture));
+		}
+		else
+		{
+			GameObject target = words.Length == 2 ? GameObject.Find(words[1]) : null;
+			if (target == null) return "nothing named " + (words.Length == 2 ? words[1] : "");
+			point = target.transform.position;
+		}
+		if (Camera.main == null) return "this scene takes no touches";
+		Vector3 screen = Camera.main.WorldToScreenPoint(point);
+		Input.SetMouse(true, screen);
+		Engine.Step(FrameTime);
+		Input.SetMouse(false, screen);
+		Wait(0.5f);
+		return null;
+	}
+
+	// visible: active, its renderer (if any) on, and no hidden panel above it
+	static bool IsVisible(Transform t)
+	{
+		if (!t.gameObject.activeInHierarchy) return false;
+		Renderer r = t.gameObject.renderer;
+		if (r != null && !r.enabled) return false;
+		for (; t != null; t = t.parent)
+		{
+			UIPanelBase panel = (UIPanelBase)t.GetComponent(typeof(UIPanelBase));
+			if (panel != null && !panel.IsShown) return false;
+		}
+		return true;
+	}
+
+	public static string Show()
+	{
+		var sb = new System.Text.StringBuilder();
+		sb.AppendLine("scene: " + Application.loadedLevelName);
+		sb.AppendLine("stars: " + GameSaveManager.GetPointer().GetNumStars() + "  energy: " + GameSaveManager.GetPointer().GetNumEnergy());
+		foreach (GameObject go in Engine.SceneObjects)
+		{
+			if (go.transform.parent == null) ShowObject(go.transform, "", sb);
+		}
+		return sb.ToString();
+	}
+
+	static void ShowObject(Transform t, string indent, System.Text.StringBuilder sb)
+	{
+		if (!t.gameObject.activeInHierarchy) return;
+		UIPanelBase panel = (UIPanelBase)t.GetComponent(typeof(UIPanelBase));
+		if (panel != null)
+		{
+			if (!panel.IsShown) return;
+			sb.AppendLine(indent + "[" + t.name + "]");
+			indent += "  ";
+		}
+		Renderer r = t.gameObject.renderer;
+		bool shown = r == null || r.enabled;
+		SpriteText text = (SpriteText)t.GetComponent(typeof(SpriteText));
+		if (text != null && shown) sb.AppendLine(indent + t.name + ": " + text.Text);
+		AutoSpriteControlBase control = (AutoSpriteControlBase)t.GetComponent(typeof(AutoSpriteControlBase));
+		if (control != null && shown)
+		{
+			UIStateToggleBtn toggle = control as UIStateToggleBtn;
+			sb.AppendLine(indent + "<" + t.name + ">" + (toggle != null ? " " + toggle.StateName : "") + (control.controlIsEnabled ? "" : " (disabled)"));
+		}
+		if (r != null && r.enabled && t.gameObject.GetComponents(typeof(Component)).Length == 2) sb.AppendLine(indent + "(" + t.name + ")");
+		LivingObject unit = (LivingObject)t.GetComponent(typeof(LivingObject));
+		if (unit != null) sb.AppendLine(indent + "unit " + t.name + " life " + unit.Life.ToString("0.#", CultureInfo.InvariantCulture) + "/" + unit.GetMaxLife().ToString("0.#", CultureInfo.InvariantCulture) + " at " + t.position);
+		foreach (Transform child in t) ShowObject(child, indent, sb);
+	}
+}

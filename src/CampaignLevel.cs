@@ -1,0 +1,42 @@
+using UnityEngine;
+
+[System.Serializable]
+public class CampaignLevel
+{
+	public int m_LevelId = -1;
+	public string m_SceneName;
+	public string m_NameTextId;
+	public VilligeHut.EHutTypes m_UnlocksHut = VilligeHut.EHutTypes.none;
+
+	[System.NonSerialized]
+	public CampaignLevel m_PreviousLevel;
+
+	// the first level, or the one after a won level
+	public bool CanBePlayed()
+	{
+		return m_PreviousLevel == null || m_PreviousLevel.IsWon();
+	}
+
+	public int GetNumStars()
+	{
+		return GameSaveManager.GetPointer().GetInt("LvlStars" + m_LevelId.ToString(), 0);
+	}
+
+	public bool IsWon()
+	{
+		return GetNumStars() > 0;
+	}
+
+	public void SaveResult(int num_stars)
+	{
+		if (num_stars > GetNumStars())
+		{
+			GameSaveManager.GetPointer().SetInt("LvlStars" + m_LevelId.ToString(), num_stars);
+		}
+
+		if (m_UnlocksHut != VilligeHut.EHutTypes.none)
+		{
+			GameSaveManager.GetPointer().UnlockHut(m_UnlocksHut);
+		}
+	}
+}

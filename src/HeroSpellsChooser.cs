@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class HeroSpellsChooser : MonoBehaviour
+{
+	public int m_NumSpells = 1;
+}
