@@ -22,11 +22,13 @@ public static class MenuScenes
 		Transform root = menu.transform;
 		Make.Add<SplashScreen>(menu.gameObject);
 
-		Make.Button("NewGame", root, menu, "OnNewGameClicked");
+		Make.Label("NewGameText", Make.Button("NewGame", root, menu, "OnNewGameClicked").transform, "new_game_id");
 		menu.m_ContinueButton = Make.Button("Continue", root, menu, "OnContinueClicked");
-		Make.Button("Options", root, menu, "ShowOptions");
-		Make.Button("Credits", root, menu, "OnCreditsButtonClicked");
+		Make.Label("ContinueText", menu.m_ContinueButton.transform, "continue_id");
+		Make.Label("OptionsText", Make.Button("Options", root, menu, "ShowOptions").transform, "options_id");
+		Make.Label("CreditsText", Make.Button("Credits", root, menu, "OnCreditsButtonClicked").transform, "credits_id");
 		menu.m_ExitButton = Make.Button("Exit", root, menu, "OnExitClicked");
+		Make.Label("ExitText", menu.m_ExitButton.transform, "exit_id");
 		Make.Button("PublisherIcon", root, menu, "OnFMIconClicked");
 		menu.m_DebugButtons = new UIButton[] {
 			Make.Button("DebugUnlockEverything", root, menu, "OnDebugUnlockEverything"),

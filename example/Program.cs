@@ -14,6 +14,7 @@ public static class Program
 		MenuScenes.Register();
 		MapScenes.Register();
 		VillageScene.Register();
+		LevelScenes.Register();
 	}
 
 	public static int Main(string[] args)
@@ -26,7 +27,7 @@ public static class Program
 				InformationExchanger.GetPointer().m_UseBundles = true;
 				InformationExchanger.GetPointer().m_BundlePathPrefix = args[i + 1];
 			}
-			if (args[i] == "--debug-memory") InformationExchanger.GetPointer().m_DebugMemory = args[i + 1] == "on";
+			if (args[i] == "--debug-memory") InformationExchanger.GetPointer().m_DebugMemory = InformationExchanger.GetPointer().m_DebugBuild && args[i + 1] == "on";
 		}
 		RegisterScenes();
 		Engine.LoadNow("MainMenu");
@@ -123,6 +124,7 @@ public static class Program
 		{
 			if (go.transform.parent == null) ShowObject(go.transform, "", sb);
 		}
+		foreach (string label in GUI.labels) sb.AppendLine("gui: " + label);
 		return sb.ToString();
 	}
 

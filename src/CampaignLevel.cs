@@ -31,6 +31,7 @@ public class CampaignLevel
 	{
 		if (num_stars > GetNumStars())
 		{
+			GameSaveManager.GetPointer().UpdateNumStarsAndEnergy(num_stars - GetNumStars(), 0);
 			GameSaveManager.GetPointer().SetInt("LvlStars" + m_LevelId.ToString(), num_stars);
 		}
 

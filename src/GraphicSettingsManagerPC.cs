@@ -20,6 +20,11 @@ public class GraphicSettingsManagerPC : MonoBehaviour
 	void Awake()
 	{
 		DontDestroyOnLoad(this);
+
+		if (!PlayerPrefs.HasKey("ResolutionIdx"))
+		{
+			SaveCurrentGraphicSettings(GetCurrentResolutionIdx(), IsFullscreen(), GetQualitySettingsLevel());
+		}
 		RestoreScreenSettingsToSavedOnes();
 	}
 
@@ -80,11 +85,6 @@ public class GraphicSettingsManagerPC : MonoBehaviour
 
 	public void RestoreScreenSettingsToSavedOnes()
 	{
-		if (!PlayerPrefs.HasKey("ResolutionIdx"))
-		{
-			return;
-		}
-
 		ApplySettings(PlayerPrefs.GetInt("ResolutionIdx"), PlayerPrefs.GetInt("FullScreen") == 1, PlayerPrefs.GetInt("Quality"));
 	}
 
