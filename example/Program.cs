@@ -19,8 +19,10 @@ public static class Program
 
 	public static int Main(string[] args)
 	{
+		string start = "MainMenu";
 		for (int i = 0; i + 1 < args.Length; i += 2)
 		{
+			if (args[i] == "--start") start = args[i + 1];
 			if (args[i] == "--prefs") PlayerPrefs.FilePath = args[i + 1];
 			if (args[i] == "--bundles")
 			{
@@ -30,7 +32,7 @@ public static class Program
 			if (args[i] == "--debug-memory") InformationExchanger.GetPointer().m_DebugMemory = InformationExchanger.GetPointer().m_DebugBuild && args[i + 1] == "on";
 		}
 		RegisterScenes();
-		Engine.LoadNow("MainMenu");
+		Engine.LoadNow(start);
 		Engine.Step(FrameTime);
 
 		string line;
