@@ -1,6 +1,7 @@
 // The host's level scenes ("Level1".."Level10"): one builder makes a level from a few parameters.
 // Grid field (x, z) lies at world (x, z), so "touch X Z" touches that field.
 using System;
+using System.Linq;
 using UnityEngine;
 
 public static class LevelScenes
@@ -21,6 +22,7 @@ public static class LevelScenes
 		public int id, sizeX = 16, sizeZ = 9, crystalX = 14, crystalZ = 4, money = 100;
 		public float crystalLife = 400;
 		public int[] allyPlaces = { 8, 4, 10, 2, 10, 6 };
+		public int[] walls = new int[0];	// blocked fields, x, z pairs
 		public SpawnerSpec[] spawners;
 		public Type tutorial;
 		public bool tutorialShowsStart;
@@ -36,6 +38,7 @@ public static class LevelScenes
 	}
 
 	static Wave[] W(params Wave[] wave) { return wave; }
+	static int[] Walls(int x, params int[] z) { return z.SelectMany(f => new[] { x, f }).ToArray(); }
 	static Wave R(string robot, int count, float delay) { return new Wave(robot, count, delay); }
 
 	public static LevelSpec[] Levels()
@@ -49,7 +52,8 @@ public static class LevelScenes
 				spawners = new[] { Spawner(1, 2, top, W(R("Robot", 2, 1), R("ShootingRobot", 1, 2))), Spawner(1, 6, bottom, W(R("ShootingRobot", 2, 2))) } },
 			new LevelSpec { id = 4, crystalLife = 250, tutorial = typeof(ArmoredRobotTutorial), money = 150,
 				spawners = new[] { Spawner(1, 2, top, W(R("ArmoredRobot", 1, 1)), W(R("Robot", 2, 1), R("ArmoredRobot", 1, 2))) } },
-			new LevelSpec { id = 5, tutorial = typeof(PathBlockingLvl5Tutorial), tutorialShowsStart = true,
+			// a gap of three fields at x 6 (the penguins stand in it) and of one at x 8 (Place1: the lion closes it)
+			new LevelSpec { id = 5, tutorial = typeof(PathBlockingLvl5Tutorial), tutorialShowsStart = true, walls = Walls(6, 0, 1, 2, 6, 7, 8).Concat(Walls(8, 0, 1, 2, 3, 5, 6, 7, 8)).ToArray(),
 				spawners = new[] { Spawner(1, 4, null, W(R("Robot", 2, 1)), W(R("Robot", 2, 1), R("Robot", 1, 2))) } },
 			new LevelSpec { id = 6, tutorial = typeof(RhinoLevelTutorial), tutorialShowsStart = true, money = 150,
 				spawners = new[] { Spawner(1, 2, top, W(R("Robot", 2, 1), R("Robot", 1, 2))), Spawner(1, 6, bottom, W(R("BlowUpRobot", 2, 2))) } },
@@ -165,7 +169,7 @@ public static class LevelScenes
 		UserControlledLogic frog = Animal("Frog", typeof(BearHealerLogic), UserControlledLogic.EBearTypes.Frog, 60, -10, 2.0f);
 		((ShootingObject)frog.GetComponent(typeof(ShootingObject))).m_ShootAtConflictSide = GridObject.ConflictSide.Animals;
 		frog.m_Behavior = UserControlledLogic.EBehavior.WorkerCoward;
-		Animal("Pinguins", typeof(UserControlledLogic), UserControlledLogic.EBearTypes.Pinguins, 80, 8, 1.5f);
+		Animal("Pinguins", typeof(UserControlledLogic), UserControlledLogic.EBearTypes.Pinguins, 80, 8, 1.5f).m_VisibilityRadius = 1.5f;	// they hold their field
 		UserControlledLogic timmi = Animal("Timmi", typeof(TimmiLogic), UserControlledLogic.EBearTypes.Hero, 100, 15, 2.0f, false);
 		Make.Add<HeroSpellsChooser>(timmi.gameObject);
 	}
@@ -187,6 +191,7 @@ public static class LevelScenes
 		Camera camera = Make.Comp<Camera>("Main Camera");
 		camera.transform.position = new Vector3(spec.sizeX / 2, 10, spec.sizeZ / 2);
 		Make.Add<CameraMoverOnTouch>(camera.gameObject);
+		Make.Add<CameraViewLabel>(Make.Text("CameraView", camera.transform).gameObject);
 		Make.Comp<TDClickManager>("ClickManager");
 		FloorGridManager grid = Make.Comp<FloorGridManager>("Ground", null, (spec.sizeX - 1) / 2.0f, (spec.sizeZ - 1) / 2.0f);
 		grid.transform.position = new Vector3((spec.sizeX - 1) / 2.0f, -1, (spec.sizeZ - 1) / 2.0f);
@@ -195,6 +200,7 @@ public static class LevelScenes
 		grid.m_SizeX = spec.sizeX;
 		grid.m_SizeZ = spec.sizeZ;
 		grid.m_Origin = new Vector3(-0.5f, 0, -0.5f);
+		Make.Add<BlockedFields>(grid.gameObject).m_Fields = spec.walls;
 
 		// the HUD: energy, the buy panel, the selected unit's panel, the start panel
 		HUDLogic hud = Make.Comp<HUDLogic>("HUD");
@@ -205,9 +211,11 @@ public static class LevelScenes
 		HUDBuyBearButtonLogic[] buy = new HUDBuyBearButtonLogic[Animals.Length];
 		for (int i = 0; i < Animals.Length; ++i)
 		{
-			buy[i] = Make.Comp<HUDBuyBearButtonLogic>("Buy" + Animals[i] + "Logic", hud.m_BuyPanel.transform);
+			UIButton button = Make.Button("Buy" + Animals[i], hud.m_BuyPanel.transform, null, "OnBuyButtonPressed");
+			buy[i] = Make.Add<HUDBuyBearButtonLogic>(button.gameObject);	// on the button, as the tutorials point at it
+			button.scriptWithMethodToInvoke = buy[i];
 			buy[i].m_BearPrefab = (UserControlledLogic)Prefab(Animals[i]).GetComponent(typeof(UserControlledLogic));
-			buy[i].m_Button = Make.Button("Buy" + Animals[i], buy[i].transform, buy[i], "OnBuyButtonPressed");
+			buy[i].m_Button = button;
 			buy[i].m_PriceText = Make.Text("Price" + Animals[i], buy[i].transform);
 		}
 		hud.m_UnitPanel = Make.Panel("UnitPanel", hud.transform, true);
@@ -276,7 +284,7 @@ public static class LevelScenes
 		for (int p = 0; p < places.Length; ++p)
 		{
 			places[p] = Make.Comp<AllySpawnPlace>("Place" + (p + 1), null, spec.allyPlaces[2 * p], spec.allyPlaces[2 * p + 1]);
-			Make.Add<Renderer>(places[p].gameObject);
+			Renderable("Place" + (p + 1) + "Mark", places[p].transform, 0, 0);
 			Make.Collider(places[p].gameObject);
 		}
 
@@ -290,13 +298,15 @@ public static class LevelScenes
 		{
 			Component tutorial = Make.Obj("Tutorial").AddComponent(spec.tutorial);
 			Set(tutorial, "m_TutorialTextControl", MapScenes.TextControl());
-			Set(tutorial, "m_HerePointer", MapScenes.HerePointerPrefab());
+			HerePointer pointer = MapScenes.HerePointerPrefab();
+			Make.Add<PointerTargetLabel>(Make.Add<SpriteText>(Engine.NewPrefab("PointerLabel", pointer.transform)).gameObject);
+			Set(tutorial, "m_HerePointer", pointer);
 			Set(tutorial, "m_PlaceForLion", places[0]);
 			Set(tutorial, "m_PlaceForMonkey", places[1]);
 			Set(tutorial, "m_BuyLionButton", buy[0]);
 			Set(tutorial, "m_BuyMonkeyButton", buy[1]);
 			Set(tutorial, "m_UpgradeMonkeyButton", bottom.m_UpgradeButtons[0]);
-			Set(tutorial, "m_DummyMoveHereSurface", Make.Obj("MoveHere", null, 8, 6).transform);
+			Set(tutorial, "m_DummyMoveHereSurface", Make.Obj("MoveHere", null, 7, 3).transform);
 			Set(tutorial, "m_BestLevelViewPoint", Make.Obj("ViewPoint", null, 8, 4).transform);
 			Set(tutorial, "m_BottomPanelLogic", bottom);
 			Set(tutorial, "m_SpawnPlacesToTurnOff", new SpawnPlace[] { places[1], places[2] });
@@ -312,5 +322,16 @@ public static class LevelScenes
 	{
 		System.Reflection.FieldInfo f = target.GetType().GetField(field);
 		if (f != null) f.SetValue(target, value);
+	}
+}
+
+// Plays the part of a level's obstacles (rocks, fences): their fields are blocked for everyone.
+public class BlockedFields : MonoBehaviour
+{
+	public int[] m_Fields = new int[0];	// x, z pairs
+
+	void Start()
+	{
+		for (int i = 0; i + 1 < m_Fields.Length; i += 2) FloorGridManager.m_Singleton.AddAttributeToField(m_Fields[i], m_Fields[i + 1], FloorGridManager.EFieldAttributesFlags.blocked);
 	}
 }

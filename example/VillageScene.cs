@@ -18,6 +18,7 @@ public static class VillageScene
 			Upgrade(4, UserControlledLogic.EBearTypes.Rhino, 3, 120, "Rhino: thick skin"),
 			Upgrade(5, UserControlledLogic.EBearTypes.Rhino, 4, 200, "Rhino: charge", 4) };
 		manager.m_Upgrades[0].m_IncInitialDamagePercent = 20;
+		manager.m_Upgrades[0].m_UnlockUpgrade1 = true;	// VilligeTutorial1's "MonkyeLevel1Upgrade": the monkey's upgrade in a level (SecondLevelTutorial)
 		manager.m_Upgrades[1].m_IncStartHealthPercent = 25;
 		manager.m_Upgrades[2].m_IncShootingRangePercent = 15;
 		manager.m_Upgrades[3].m_IncStartHealthPercent = 25;

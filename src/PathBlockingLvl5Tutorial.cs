@@ -30,6 +30,7 @@ public class PathBlockingLvl5Tutorial : MonoBehaviour, TutorialTextDisplayContro
 			HUDLogic.m_Singleton.ShowPanel(1024);
 			
 			Destroy(m_PlaceForLion.gameObject);
+			enabled = false;	// Destroy waits for the frame's end: no Update (step -5) before it
 			Destroy(this);
 			return;
 		}
