@@ -166,12 +166,17 @@ public static class LevelScenes
 		UserControlledLogic panda = Animal("Panda", typeof(BearHealerLogic), UserControlledLogic.EBearTypes.Panda, 80, -25, 2.5f);
 		((ShootingObject)panda.GetComponent(typeof(ShootingObject))).m_ShootAtConflictSide = GridObject.ConflictSide.Animals;
 		panda.m_Behavior = UserControlledLogic.EBehavior.NONE;
+		((LivingObject)panda.GetComponent(typeof(LivingObject))).m_LifeRegenerationPerSec = 2;
 		UserControlledLogic frog = Animal("Frog", typeof(BearHealerLogic), UserControlledLogic.EBearTypes.Frog, 60, -10, 2.0f);
 		((ShootingObject)frog.GetComponent(typeof(ShootingObject))).m_ShootAtConflictSide = GridObject.ConflictSide.Animals;
 		frog.m_Behavior = UserControlledLogic.EBehavior.WorkerCoward;
 		Animal("Pinguins", typeof(UserControlledLogic), UserControlledLogic.EBearTypes.Pinguins, 80, 8, 1.5f).m_VisibilityRadius = 1.5f;	// they hold their field
 		UserControlledLogic timmi = Animal("Timmi", typeof(TimmiLogic), UserControlledLogic.EBearTypes.Hero, 100, 15, 2.0f, false);
-		Make.Add<HeroSpellsChooser>(timmi.gameObject);
+		HeroSpellsChooser spells = Make.Add<HeroSpellsChooser>(timmi.gameObject);
+		spells.m_Spell.m_TypeModifierId = 1;
+		spells.m_Spell.m_DamageMultiplier = 2;
+		spells.m_Spell.m_SpeedMultiplier = 1.5f;
+		spells.m_Spell.m_VisualizationPrefab = Make.Add<Renderer>(Engine.NewPrefab("SpellEffect", s_Prefabs.transform)).transform;
 	}
 
 	// ---- the scene
@@ -292,6 +297,9 @@ public static class LevelScenes
 		{
 			GameObject timmi = (GameObject)UnityEngine.Object.Instantiate(Prefab("Timmi"), new Vector3(12, 0, 4), Quaternion.identity);
 			timmi.name = "Timmi";
+			HeroSpellsChooser spells = (HeroSpellsChooser)timmi.GetComponent(typeof(HeroSpellsChooser));
+			spells.m_SpellButton = Make.Button("Spell", hud.transform, spells, "OnSpellPressed");
+			spells.m_SpellsLeftText = Make.Text("SpellsLeft", hud.transform);
 		}
 
 		if (spec.tutorial != null)

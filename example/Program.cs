@@ -122,12 +122,35 @@ public static class Program
 		var sb = new System.Text.StringBuilder();
 		sb.AppendLine("scene: " + Application.loadedLevelName);
 		sb.AppendLine("stars: " + GameSaveManager.GetPointer().GetNumStars() + "  energy: " + GameSaveManager.GetPointer().GetNumEnergy());
+		TDLevelManager level = TDLevelManager.m_Singleton;
+		if (level != null) sb.AppendLine("level: energy award x" + F(level.m_LevelEnergyAwardMultipl) + ", stars from " + F(level.m_ThreeStarsMinEnergyPercent) + "% / " + F(level.m_TwoStarsMinEnergyPercent) + "% crystal life");
 		foreach (GameObject go in Engine.SceneObjects)
 		{
 			if (go.transform.parent == null) ShowObject(go.transform, "", sb);
 		}
 		foreach (string label in GUI.labels) sb.AppendLine("gui: " + label);
 		return sb.ToString();
+	}
+
+	static string F(float value)
+	{
+		return value.ToString("0.##", CultureInfo.InvariantCulture);
+	}
+
+	// an animal's values, as the village upgrades and its modifiers leave them
+	static string Stats(UserControlledLogic animal)
+	{
+		ShootingObject shoot = (ShootingObject)animal.GetComponent(typeof(ShootingObject));
+		UpgradableObjectTD upgradable = (UpgradableObjectTD)animal.GetComponent(typeof(UpgradableObjectTD));
+		HeroSpellsChooser spells = (HeroSpellsChooser)animal.GetComponent(typeof(HeroSpellsChooser));
+		string text = "range " + F(shoot.m_Range) + " damage " + F(shoot.GetDamage().GetCurrVal()) + " interval " + F(shoot.m_ShootInterval)
+			+ " speed " + F(((MovableObject)animal.GetComponent(typeof(MovableObject))).GetCurrMovingSpeed())
+			+ " regeneration " + F(((LivingObject)animal.GetComponent(typeof(LivingObject))).m_LifeRegenerationPerSec) + " bounces " + shoot.m_NumBulletBounces;
+		if ((shoot.m_CurrentIgnoredTargetsMask & (int)GridObject.ESpecialAttributes.Armored) != 0) text += ", ignores armored";
+		if (animal.IsStaticBehaviorChangeEnabled()) text += ", behaviour change";
+		if (upgradable != null && upgradable.GetNumUpgrades() > 0) text += ", upgrades " + upgradable.GetNumUpgrades();
+		if (spells != null) text += ", spells " + spells.GetSpellsLeft() + "/" + spells.m_NumSpells;
+		return text;
 	}
 
 	static void ShowObject(Transform t, string indent, System.Text.StringBuilder sb)
@@ -153,6 +176,8 @@ public static class Program
 		if (r != null && r.enabled && t.gameObject.GetComponents(typeof(Component)).Length == 2) sb.AppendLine(indent + "(" + t.name + ")");
 		LivingObject unit = (LivingObject)t.GetComponent(typeof(LivingObject));
 		if (unit != null) sb.AppendLine(indent + "unit " + t.name + " life " + unit.Life.ToString("0.#", CultureInfo.InvariantCulture) + "/" + unit.GetMaxLife().ToString("0.#", CultureInfo.InvariantCulture) + " at " + t.position);
+		UserControlledLogic animal = (UserControlledLogic)t.GetComponent(typeof(UserControlledLogic));
+		if (animal != null) sb.AppendLine(indent + "  " + Stats(animal));
 		foreach (Transform child in t) ShowObject(child, indent, sb);
 	}
 }

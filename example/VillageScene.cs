@@ -16,7 +16,12 @@ public static class VillageScene
 			Upgrade(2, UserControlledLogic.EBearTypes.Lion, 3, 150, "Lion: king's mane", 1),
 			Upgrade(3, UserControlledLogic.EBearTypes.Panda, 2, 80, "Panda: bamboo snack"),
 			Upgrade(4, UserControlledLogic.EBearTypes.Rhino, 3, 120, "Rhino: thick skin"),
-			Upgrade(5, UserControlledLogic.EBearTypes.Rhino, 4, 200, "Rhino: charge", 4) };
+			Upgrade(5, UserControlledLogic.EBearTypes.Rhino, 4, 200, "Rhino: charge", 4),
+			// no hut sells these: a saved game may hold them (what the village changes in a level)
+			Upgrade(8, UserControlledLogic.EBearTypes.Monkey, 3, 150, "Monkey: quick paws", 6),
+			Upgrade(9, UserControlledLogic.EBearTypes.Lion, 4, 200, "Lion: pride", 1),
+			Upgrade(10, UserControlledLogic.EBearTypes.Hero, 2, 100, "Timmi: spell book"),
+			Upgrade(11, UserControlledLogic.EBearTypes.Hero, 5, 300, "Timmi: crystal guard") };
 		manager.m_Upgrades[0].m_IncInitialDamagePercent = 20;
 		manager.m_Upgrades[0].m_UnlockUpgrade1 = true;	// VilligeTutorial1's "MonkyeLevel1Upgrade": the monkey's upgrade in a level (SecondLevelTutorial)
 		manager.m_Upgrades[1].m_IncStartHealthPercent = 25;
@@ -25,6 +30,18 @@ public static class VillageScene
 		manager.m_Upgrades[4].m_RegenerationSpeedIncPerc = 50;
 		manager.m_Upgrades[5].m_IncStartHealthPercent = 30;
 		manager.m_Upgrades[6].m_IncMovingSpeedPercent = 20;
+		UpgradeTD monkey = manager.m_Upgrades[7], lion = manager.m_Upgrades[8], level = manager.m_Upgrades[10];
+		monkey.m_PricesDecPercent = 20;
+		monkey.m_IncShootSpeedPercent = 25;
+		monkey.m_IncMovingSpeedPercent = 25;
+		monkey.m_AllowBehaviorChange = true;
+		lion.m_ExtraBulletBounces = 1;
+		lion.m_IgnoreArmoredEnemies = true;
+		manager.m_Upgrades[9].m_IncreaseNumSpells = 1;
+		level.m_IncreaseCrystalLifePercent = 25;
+		level.m_IncreaseLevelMoneyPercent = 50;
+		level.m_DecreaseStarsBordersPercent = 25;
+		level.m_IncreaseLevelStartEnergy = 50;
 		Engine.RegisterResource("UpgradesManager", manager.gameObject);
 
 		Engine.RegisterScene("Villige", Villige);

@@ -1,5 +1,6 @@
 using UnityEngine;
 
+[System.Serializable]
 public class ParamModifierSpell
 {
 	public int m_TypeModifierId = 0;
@@ -11,6 +12,15 @@ public class ParamModifierSpell
 	TDLogic m_Logic = null;
 	float m_TimeLeft = 0.0f;
 	Transform m_Visualization = null;
+
+	// a fresh spell with these values, to give to one unit
+	public ParamModifierSpell Copy()
+	{
+		ParamModifierSpell copy = (ParamModifierSpell)MemberwiseClone();
+		copy.m_Logic = null;
+		copy.m_Visualization = null;
+		return copy;
+	}
 
 	void Apply(TDLogic logic, bool on)
 	{
