@@ -51,6 +51,28 @@ public abstract class GameTest : IDisposable
 		return Program.Show();
 	}
 
+	// runs frames until the condition holds (at most max_seconds); returns whether it held
+	protected static bool WaitFor(Func<bool> condition, float max_seconds)
+	{
+		for (float t = 0; t < max_seconds && !condition(); t += Program.FrameTime) Engine.Step(Program.FrameTime);
+		return condition();
+	}
+
+	protected static int Energy()
+	{
+		return HUDLogic.m_Singleton.GetEnergyCounter().GetEnergyAmount();
+	}
+
+	protected static GameObject Spawn(string prefab, int x, int z)
+	{
+		return (GameObject)UnityEngine.Object.Instantiate(LevelScenes.Prefab(prefab), new Vector3(x, 0, z), Quaternion.identity);
+	}
+
+	protected static T C<T>(GameObject go) where T : Component
+	{
+		return (T)go.GetComponent(typeof(T));
+	}
+
 	protected static T Find<T>(string name) where T : Component
 	{
 		return (T)GameObject.Find(name).GetComponent(typeof(T));

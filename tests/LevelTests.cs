@@ -5,36 +5,6 @@ using Xunit;
 // Levels (issues 8 and 9): the host's level scenes, run frame by frame.
 public class LevelTests : GameTest
 {
-	public LevelTests()
-	{
-	}
-
-	static GameObject Spawn(string prefab, int x, int z)
-	{
-		return (GameObject)Object.Instantiate(LevelScenes.Prefab(prefab), new Vector3(x, 0, z), Quaternion.identity);
-	}
-
-	static T C<T>(GameObject go) where T : Component
-	{
-		return (T)go.GetComponent(typeof(T));
-	}
-
-	static int Energy()
-	{
-		return HUDLogic.m_Singleton.GetEnergyCounter().GetEnergyAmount();
-	}
-
-	// runs frames until the condition holds (at most max_seconds); returns whether it held
-	static bool WaitFor(System.Func<bool> condition, float max_seconds)
-	{
-		for (float t = 0; t < max_seconds; t += Program.FrameTime)
-		{
-			if (condition()) return true;
-			Engine.Step(Program.FrameTime);
-		}
-		return condition();
-	}
-
 	[Fact]
 	public void ALevelPlaysFromTheMapToVictoryAndTheMapShowsTheResult()
 	{

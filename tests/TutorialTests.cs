@@ -4,12 +4,6 @@ using Xunit;
 // Level tutorials (issue 11): the second level's whole sequence, and the rule that skips a tutorial.
 public class TutorialTests : GameTest
 {
-	static bool WaitFor(System.Func<bool> condition, float max_seconds)
-	{
-		for (float t = 0; t < max_seconds && !condition(); t += Program.FrameTime) Engine.Step(Program.FrameTime);
-		return condition();
-	}
-
 	static string Text()
 	{
 		return Find<TutorialTextDisplayControl>("TextControl").m_Text.Text;
@@ -18,11 +12,6 @@ public class TutorialTests : GameTest
 	static void AssertPointsAt(string name)
 	{
 		Assert.True(WaitFor(() => Show().Replace("\r", "").Contains("PointerLabel: points at " + name + "\n"), 1), "no pointer at " + name);
-	}
-
-	static int Energy()
-	{
-		return HUDLogic.m_Singleton.GetEnergyCounter().GetEnergyAmount();
 	}
 
 	[Fact]

@@ -4,17 +4,7 @@ using Xunit;
 // Upgrades in a level (issue 10): a unit's own upgrades, the village upgrades, modifiers.
 public class UpgradeTests : GameTest
 {
-	static GameObject Spawn(string prefab, int x, int z)
-	{
-		return (GameObject)Object.Instantiate(LevelScenes.Prefab(prefab), new Vector3(x, 0, z), Quaternion.identity);
-	}
-
-	static T C<T>(GameObject go) where T : Component
-	{
-		return (T)go.GetComponent(typeof(T));
-	}
-
-	static EnergyCounter Energy()
+	static EnergyCounter Counter()
 	{
 		return HUDLogic.m_Singleton.GetEnergyCounter();
 	}
@@ -62,17 +52,17 @@ public class UpgradeTests : GameTest
 		Assert.Same(C<GridObject>(robot), C<ShootingObject>(fighter).GetShootTargetGridObj());
 		C<LivingObject>(fighter).Damage(30, null, LivingObject.EDamageType.normal, Vector3.zero, Vector3.zero);
 		C<TDLogic>(fighter).AddModifier(new ParamModifierSpell { m_TypeModifierId = 3, m_Duration = 30, m_DamageMultiplier = 2 });
-		Energy().ModifyAmount(-70);
+		Counter().ModifyAmount(-70);
 
 		TouchField(7, 4);
 		Assert.Contains("Upgrade1Price: 40", Show());
 		Press("Upgrade1");	// 30 < 40
-		Assert.Equal(30, Energy().GetEnergyAmount());
+		Assert.Equal(30, Counter().GetEnergyAmount());
 		Assert.True(fighter != null);
 
-		Energy().ModifyAmount(50);
+		Counter().ModifyAmount(50);
 		Press("Upgrade1");
-		Assert.Equal(40, Energy().GetEnergyAmount());
+		Assert.Equal(40, Counter().GetEnergyAmount());
 		Assert.True(fighter == null);
 		GameObject copy = AnimalAt(7, 4);
 		Assert.Equal("Monkey2(Clone)", copy.name);
@@ -85,7 +75,7 @@ public class UpgradeTests : GameTest
 
 		TouchField(8, 6);
 		Press("Upgrade1");
-		Assert.Equal(0, Energy().GetEnergyAmount());
+		Assert.Equal(0, Counter().GetEnergyAmount());
 		GameObject wetCopy = AnimalAt(8, 6);
 		Assert.True(C<TDLogic>(wetCopy).IsElectrecuted());
 		Assert.True(C<GridObject>(wetCopy).HasAttribute((int)GridObject.ESpecialAttributes.Wet));
@@ -102,7 +92,7 @@ public class UpgradeTests : GameTest
 		Load("Level1");
 		Wait(0.1f);
 		TDLevelManager level = TDLevelManager.m_Singleton;
-		Assert.Equal(150, Energy().GetEnergyAmount());
+		Assert.Equal(150, Counter().GetEnergyAmount());
 		Assert.Equal(500, Find<LivingObject>("Crystal").Life);
 		Assert.Equal(1.5f, level.m_LevelEnergyAwardMultipl, 3);
 		Assert.Equal(60, level.m_ThreeStarsMinEnergyPercent, 3);
@@ -111,7 +101,7 @@ public class UpgradeTests : GameTest
 
 		Touch("Place1");
 		Press("BuyMonkey");
-		Assert.Equal(126, Energy().GetEnergyAmount());
+		Assert.Equal(126, Counter().GetEnergyAmount());
 		GameObject monkey = AnimalAt(8, 4);
 		Assert.Equal(12, Damage(monkey), 3);
 		Assert.Equal(0.75f, C<ShootingObject>(monkey).m_ShootInterval, 3);
