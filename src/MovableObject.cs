@@ -13,6 +13,7 @@ public class MovableObject : MonoBehaviour
 	bool m_GoalCanBeBlocked = false;
 	int m_PathMask = 0;
 	int m_PathVersion = 0;
+	GridObject m_ChaseTarget = null;		// MoveToTarget: the way is found anew on each field, as the target moves
 
 	bool m_Moving = false;
 	bool m_AtField = true;
@@ -125,6 +126,7 @@ public class MovableObject : MonoBehaviour
 		{
 			return false;
 		}
+		m_ChaseTarget = null;
 		ObjectWithGridPosition.Point2 start = (m_Moving && !m_AtField) ? m_Next : m_GridObj.currPos;
 		ArrayList path = FloorGridManager.m_Singleton.FindPath(start.x, start.z, goal, mask, goal_can_be_blocked);
 		if (path == null || (path.Count == 0 && !(m_Moving && !m_AtField)))
@@ -183,6 +185,18 @@ public class MovableObject : MonoBehaviour
 		if (m_Logic) m_Logic.OnNextGridFieldReached();
 		if (!m_Moving || version != m_PathVersion)
 		{
+			return;
+		}
+
+		if (m_ChaseTarget && !m_StopOnNext)
+		{
+			GridObject target = m_ChaseTarget;
+			if (!StartPath(m_Goal, m_PathMask, false))
+			{
+				Stop(true);
+				return;
+			}
+			m_ChaseTarget = target;
 			return;
 		}
 
@@ -249,8 +263,12 @@ public class MovableObject : MonoBehaviour
 			return false;
 		}
 		float r = (range + ShootingObject.GetRangeTolerance()) / FloorGridManager.m_Singleton.m_FieldSize;
-		ObjectWithGridPosition.Point2 t = target.currPos;
-		return StartPath(delegate(int gx, int gz) { return (gx - t.x) * (gx - t.x) + (gz - t.z) * (gz - t.z) <= r * r; }, GetBlockingMask(), false);
+		if (!StartPath(delegate(int gx, int gz) { ObjectWithGridPosition.Point2 t = target.currPos; return (gx - t.x) * (gx - t.x) + (gz - t.z) * (gz - t.z) <= r * r; }, GetBlockingMask(), false))
+		{
+			return false;
+		}
+		m_ChaseTarget = target;
+		return true;
 	}
 
 	public void RunFrom(int x, int z)

@@ -147,6 +147,16 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
+	public void AnAnimalAwayFromTheRoadCatchesAWalkingRobotBeforeItReachesTheCrystal()
+	{
+		Load("Level1");
+		Spawn("Lion", 10, 6);
+		GameObject robot = Spawn("Robot", 2, 3);
+		Assert.True(WaitFor(() => robot == null, 20));
+		Assert.Equal(400, Find<LivingObject>("Crystal").Life);
+	}
+
+	[Fact]
 	public void TheHealerCuresElectrecutionFirstThenTheWeakestAndTheCowardRuns()
 	{
 		Load("Level1");
