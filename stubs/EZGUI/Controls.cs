@@ -25,19 +25,13 @@ public class AutoSpriteControlBase : MonoBehaviour
 
 public class UIButton : AutoSpriteControlBase { }
 
-public class UIRadioBtn : AutoSpriteControlBase
-{
-    [SerializeField] bool m_Value;
-    public bool Value { get => m_Value; set => m_Value = value; }
-    public override void Press() { if (controlIsEnabled) { m_Value = true; InvokeMethod(); } }
-}
+public class UIRadioBtn : AutoSpriteControlBase { }
 
 public class UIStateToggleBtn : AutoSpriteControlBase
 {
     public string[] states = { "ON", "OFF" };
     [SerializeField] int m_State;
 
-    public int StateNum => m_State;
     public string StateName => m_State >= 0 && m_State < states.Length ? states[m_State] : null;
     public void SetToggleState(string stateName)
     {

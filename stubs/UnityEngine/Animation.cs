@@ -50,7 +50,6 @@ namespace UnityEngine
         public AnimationState this[string name] => m_States.FirstOrDefault(s => s.name == name);
         public IEnumerator GetEnumerator() => m_States.ToArray().GetEnumerator();
         public bool isPlaying => m_States.Any(s => s.enabled);
-        public bool IsPlaying(string name) => this[name]?.enabled == true;
 
         AnimationState Get(string name)
         {
@@ -76,7 +75,6 @@ namespace UnityEngine
             else { st.weight = targetWeight; st.enabled = true; }
         }
         public void Stop() { foreach (AnimationState s in m_States) s.Stop(); }
-        public void Stop(string name) { this[name]?.Stop(); }
         public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0; }
 
         internal override void StubCopy(Component src)
@@ -107,17 +105,15 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public int priority { get; set; } = 128;
-        public float volume { get; set; } = 1f;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = clip != null; m_Left = isPlaying ? clip.length : 0; }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip c) { }
 
         internal override void StubCopy(Component src)
         {
             base.StubCopy(src);
             var a = (AudioSource)src;
-            clip = a.clip; loop = a.loop; priority = a.priority; volume = a.volume; isPlaying = a.isPlaying; m_Left = a.m_Left;
+            clip = a.clip; loop = a.loop; priority = a.priority; isPlaying = a.isPlaying; m_Left = a.m_Left;
         }
         internal override void StubStep(float dt, float realDt)
         {

@@ -19,7 +19,6 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> s_Resources = new Dictionary<string, Object>();
         static readonly List<(string name, bool additive)> s_Loads = new List<(string, bool)>();
         static readonly List<Object> s_Pending = new List<Object>();
-        static readonly List<(Object obj, float due)> s_Delayed = new List<(Object, float)>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly List<AsyncOperation> s_Ops = new List<AsyncOperation>();
         static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
@@ -72,8 +71,6 @@ namespace UnityEngine
             GUI.labels.Clear();
             foreach (Component c in Live()) if (Runs(c)) Send(c, "OnGUI");
             // end of frame: destroys, then level loads
-            foreach (var d in s_Delayed.ToArray())
-                if (Time.time >= d.due) { s_Delayed.Remove(d); QueueDestroy(d.obj, 0); }
             while (s_Pending.Count > 0) { Object o = s_Pending[0]; s_Pending.RemoveAt(0); DestroyNow(o); }
             while (s_Loads.Count > 0) { var l = s_Loads[0]; s_Loads.RemoveAt(0); Load(l.name, l.additive); }
         }
@@ -88,9 +85,9 @@ namespace UnityEngine
                     foreach (GameObject g in s_All.Values.OfType<GameObject>().Where(g => g.transform.m_Parent == null).ToList()) DestroyNow(g);
             }
             finally { ThrowExceptions = rethrow; }
-            s_All.Clear(); s_Scenes.Clear(); s_Resources.Clear(); s_Loads.Clear(); s_Pending.Clear(); s_Delayed.Clear();
+            s_All.Clear(); s_Scenes.Clear(); s_Resources.Clear(); s_Loads.Clear(); s_Pending.Clear();
             s_Coroutines.Clear(); s_Ops.Clear(); s_Batch.Clear(); s_Depth = 0;
-            Input.Clear(); GUI.labels.Clear(); Debug.errors.Clear();
+            Input.Clear(); GUI.labels.Clear();
             Time.timeScale = 1; Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0; Time.frameCount = 0;
             Application.loadedLevelName = ""; Application.quitRequested = false; Application.openedURLs.Clear();
             Screen.SetResolution(1280, 720, true); QualitySettings.SetQualityLevel(3);
@@ -258,7 +255,7 @@ namespace UnityEngine
                     f.SetValue(dst, CopyValue(f.GetValue(src), map, depth));
         }
 
-        static bool IsPlain(Type t) => t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(Vector3) || t == typeof(Vector2)
+        static bool IsPlain(Type t) => t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(Vector3)
             || t == typeof(Quaternion) || t == typeof(Color) || t == typeof(Rect);
 
         static bool CanSerialize(Type t)
@@ -296,11 +293,10 @@ namespace UnityEngine
         }
 
         // ---- Destroy and level loads
-        internal static void QueueDestroy(Object obj, float t)
+        internal static void QueueDestroy(Object obj)
         {
             if (IsNull(obj)) return;
             if (obj is Transform) Debug.LogError("Destroying the transform component is not allowed.");
-            else if (t > 0) s_Delayed.Add((obj, Time.time + t));
             else if (!s_Pending.Contains(obj)) s_Pending.Add(obj);
         }
 
@@ -370,11 +366,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (Coroutine co in s_Coroutines) if (ReferenceEquals(co.m_Owner, owner)) co.m_Done = true;
-        }
-
         // runs the coroutine to its next yield; a yielded IEnumerator runs nested
         static void Advance(Coroutine co)
         {
@@ -391,7 +382,6 @@ namespace UnityEngine
                 object cur = top.Current;
                 if (cur is IEnumerator) { co.m_Stack.Push((IEnumerator)cur); continue; }
                 co.m_Wait = cur;
-                if (cur is WaitForSeconds) co.m_Until = Time.time + ((WaitForSeconds)cur).m_Seconds;
                 return;
             }
             co.m_Done = true;

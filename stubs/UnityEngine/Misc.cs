@@ -10,14 +10,11 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        public static readonly List<string> errors = new List<string>();   // every logged error, for tests
         public static void Log(object message) { Console.Out.WriteLine(message); }
         public static void LogWarning(object message) { Console.Out.WriteLine("Warning: " + message); }
-        public static void LogError(object message) { errors.Add("" + message); Console.Out.WriteLine("Error: " + message); }
-        public static void LogException(Exception exception) { LogError(exception); }
+        public static void LogError(object message) { Console.Out.WriteLine("Error: " + message); }
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
     }
 
     public static class Time
@@ -33,7 +30,6 @@ namespace UnityEngine
     {
         static bool s_Wanted, s_Held, s_Was;
         public static Vector3 mousePosition { get; private set; }
-        public static int touchCount => 0;
         public static bool GetMouseButton(int button) => button == 0 && s_Held;
         public static bool GetMouseButtonDown(int button) => button == 0 && s_Held && !s_Was;
         public static bool GetMouseButtonUp(int button) => button == 0 && !s_Held && s_Was;
@@ -48,8 +44,6 @@ namespace UnityEngine
         public static readonly List<string> openedURLs = new List<string>();
         public static bool quitRequested;
         public static string loadedLevelName { get; internal set; } = "";
-        public static bool isEditor => false;
-        public static string persistentDataPath => AppContext.BaseDirectory;
         public static void LoadLevel(string name) { Engine.QueueLoad(name, false); }
         public static void LoadLevelAdditive(string name) { Engine.QueueLoad(name, true); }
         public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); }
@@ -71,7 +65,6 @@ namespace UnityEngine
         internal int m_Frame;
         internal Action m_OnDone;
         public bool isDone { get; private set; }
-        public float progress => isDone ? 1f : 0f;
         internal void Complete() { m_OnDone?.Invoke(); isDone = true; }
     }
 
@@ -80,7 +73,6 @@ namespace UnityEngine
         internal readonly MonoBehaviour m_Owner;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal object m_Wait;
-        internal float m_Until;
         internal bool m_Done;
         internal int m_Frame;   // the frame it last ran in
         internal Coroutine(MonoBehaviour owner) { m_Owner = owner; }
@@ -88,15 +80,8 @@ namespace UnityEngine
         {
             if (m_Wait is AsyncOperation) return ((AsyncOperation)m_Wait).isDone;
             if (m_Wait is WWW) return ((WWW)m_Wait).isDone;
-            if (m_Wait is WaitForSeconds) return Time.time >= m_Until;
             return (m_Wait as Coroutine)?.m_Done != false;
         }
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float m_Seconds;   // game time
-        public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
 
     public class Texture : Object { }

@@ -21,7 +21,6 @@ namespace UnityEngine
             get { var c = this as Component; return c != null && c.m_GO != null ? c.m_GO.m_Name : m_Name; }
             set { var c = this as Component; if (c != null && c.m_GO != null) c.m_GO.m_Name = value; else m_Name = value; }
         }
-        public int GetInstanceID() => m_Id;
         public override string ToString() => name;
         public override bool Equals(object o) => o == null ? IsNull(this) : ReferenceEquals(this, o);
         public override int GetHashCode() => m_Id;
@@ -43,15 +42,13 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) => Engine.Clone(original, false, Vector3.zero, Quaternion.identity);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, true, position, rotation);
-        public static void Destroy(Object obj) { Engine.QueueDestroy(obj, 0f); }
-        public static void Destroy(Object obj, float t) { Engine.QueueDestroy(obj, t); }
+        public static void Destroy(Object obj) { Engine.QueueDestroy(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target is Component ? ((Component)target).m_GO : target as GameObject;
             if (!IsNull(go)) go.transform.root.m_GO.m_Keep = true;
         }
         public static Object[] FindObjectsOfType(Type type) => Engine.Find(type, false).ToArray();
-        public static Object FindObjectOfType(Type type) => Engine.Find(type, false).FirstOrDefault();
     }
 
     public sealed class GameObject : Object
@@ -74,16 +71,13 @@ namespace UnityEngine
         // kept out of the scene: made by Engine.NewPrefab, or under such an object
         internal bool IsPrefab => m_Prefab || (m_Transform.m_Parent != null && m_Transform.m_Parent.m_GO.IsPrefab);
         public Transform transform => m_Transform;
-        public bool activeSelf => m_ActiveSelf;
         public bool activeInHierarchy => m_ActiveSelf && (m_Transform.m_Parent == null || m_Transform.m_Parent.m_GO.activeInHierarchy);
         public bool active { get => activeInHierarchy; set => SetActive(value); }
         public void SetActive(bool value) { m_ActiveSelf = value; if (value) Engine.AwakeDeferred(this); }
         public Renderer renderer => (Renderer)GetComponent(typeof(Renderer));
 
         public Component AddComponent(Type componentType) => Engine.AddComponent(this, componentType);
-        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component GetComponent(Type type) => m_Comps.FirstOrDefault(type.IsInstanceOfType);
-        public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
         public Component GetComponentInChildren(Type type) => Walk().FirstOrDefault(type.IsInstanceOfType);
         public Component[] GetComponentsInChildren(Type type) => Walk().Where(type.IsInstanceOfType).ToArray();
         public Component[] GetComponents(Type type) => m_Comps.Where(type.IsInstanceOfType).ToArray();
@@ -113,10 +107,8 @@ namespace UnityEngine
         public Transform transform => m_GO?.transform;
         public Renderer renderer => (Renderer)GetComponent(typeof(Renderer));
         public Component GetComponent(Type type) => m_GO?.GetComponent(type);
-        public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
         public Component GetComponentInChildren(Type type) => m_GO?.GetComponentInChildren(type);
         public Component[] GetComponentsInChildren(Type type) => m_GO == null ? new Component[0] : m_GO.GetComponentsInChildren(type);
-        public T[] GetComponentsInChildren<T>() where T : Component => GetComponentsInChildren(typeof(T)).Cast<T>().ToArray();
 
         // Engine hooks: copy the stand-in's own state on Instantiate; advance each frame (scaled and real delta).
         internal virtual void StubCopy(Component src) { }
@@ -132,7 +124,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
     }
 
     public class Transform : Component, IEnumerable
@@ -153,7 +144,6 @@ namespace UnityEngine
             get => m_Parent == null ? localRotation : m_Parent.rotation * localRotation;
             set => localRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
         }
-        public Vector3 lossyScale => m_Parent == null ? localScale : Vector3.Scale(m_Parent.lossyScale, localScale);
 
         public Transform parent
         {
@@ -167,21 +157,13 @@ namespace UnityEngine
             }
         }
         public Transform root => m_Parent == null ? this : m_Parent.root;
-        public int childCount => m_Children.Count;
-        public Transform GetChild(int index) => m_Children[index];
         public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
         public Transform Find(string name) => m_Children.FirstOrDefault(c => c.m_GO.m_Name == name);
 
-        public void Translate(float x, float y, float z, Space relativeTo = Space.Self) { Translate(new Vector3(x, y, z), relativeTo); }
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
+        public void Translate(float x, float y, float z, Space relativeTo = Space.Self)
         {
+            Vector3 translation = new Vector3(x, y, z);
             position += relativeTo == Space.World ? translation : rotation * translation;
-        }
-        public void LookAt(Vector3 worldPosition)
-        {
-            Vector3 d = worldPosition - position;
-            d.y = 0;
-            if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d);
         }
     }
 

@@ -12,7 +12,7 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 p)
         {
             Vector3 pos = transform.position;
-            return new Ray(new Vector3(pos.x + p.x, pos.y, pos.z + p.y), Vector3.down);
+            return new Ray(new Vector3(pos.x + p.x, pos.y, pos.z + p.y), new Vector3(0, -1, 0));
         }
         public Vector3 WorldToScreenPoint(Vector3 w) => new Vector3(w.x - transform.position.x, w.z - transform.position.z, 0);
     }
@@ -37,7 +37,7 @@ namespace UnityEngine
     public struct Ray
     {
         public Vector3 origin, direction;
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
     }
 
     public struct RaycastHit

@@ -16,8 +16,7 @@ namespace UnityEngine
         public static int height { get; private set; } = 720;
         public static bool fullScreen { get; set; } = true;
         public static Resolution[] resolutions =>
-            Enumerable.Range(0, s_Modes.Length / 2).Select(i => new Resolution { width = s_Modes[2 * i], height = s_Modes[2 * i + 1], refreshRate = 60 }).ToArray();
-        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
+            Enumerable.Range(0, s_Modes.Length / 2).Select(i => new Resolution { width = s_Modes[2 * i], height = s_Modes[2 * i + 1] }).ToArray();
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
     }
 
@@ -26,7 +25,7 @@ namespace UnityEngine
         static int s_Level = 3;
         public static string[] names => new[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
         public static int GetQualityLevel() => s_Level;
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) { s_Level = Mathf.Clamp(index, 0, 5); }
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) { s_Level = System.Math.Clamp(index, 0, 5); }
     }
 
     // Loaded lazily from FilePath (again whenever FilePath changes); written on every change.
@@ -57,12 +56,7 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) { int v; return int.TryParse(Get(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out v) ? v : defaultValue; }
         public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
-        public static float GetFloat(string key, float defaultValue = 0f) { float v; return float.TryParse(Get(key), NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : defaultValue; }
-        public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
-        public static string GetString(string key, string defaultValue = "") => Get(key) ?? defaultValue;
-        public static void SetString(string key, string value) { Set(key, value ?? ""); }
         public static bool HasKey(string key) => Data.ContainsKey(key);
-        public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
         public static void DeleteAll() { Data.Clear(); Save(); }
         public static void Save()
         {

@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public class LocalUser
     {
-        public bool authenticated => false;
         public void Authenticate(Action<bool> callback) { callback?.Invoke(false); }
     }
 
