@@ -46,11 +46,6 @@ public class HUDButtonsManager : MonoBehaviour
 		HUDLogic.m_Singleton.HidePanelIfDisplayed((int)HUDLogic.PanelFlags.BuyPanel);
 	}
 
-	public SpawnPlace GetSelectedSpawnPlace()
-	{
-		return m_SelectedSpawnPlace;
-	}
-
 	public bool SelectUnit(UserControlledLogic unit)
 	{
 		if (!UnselectUnitIfAllowed())
@@ -71,11 +66,6 @@ public class HUDButtonsManager : MonoBehaviour
 		}
 		m_SelectedUnit = null;
 		if (m_BottomPanel) m_BottomPanel.UnselectUnit();
-	}
-
-	public UserControlledLogic GetSelectedUnit()
-	{
-		return m_SelectedUnit;
 	}
 
 	public void OnFloorTouched(Vector3 point)

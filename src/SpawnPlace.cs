@@ -80,11 +80,6 @@ public class SpawnPlace : IClickableObject
 		ShowRenderers(false);
 	}
 
-	public bool IsVanished()
-	{
-		return m_Vanished;
-	}
-
 	public void OnSpawnedBearDestroyed()
 	{
 		m_Vanished = false;

@@ -71,11 +71,6 @@ public class TDLevelManager : MonoBehaviour, IGridObjectStatusListner
 		HUDLogic.m_Singleton.GetEnergyCounter().ModifyAmount(energy);
 	}
 
-	public int GetEnergyEarned()
-	{
-		return m_EnergyEarned;
-	}
-
 	public int GetBearPrice(UserControlledLogic.EBearTypes type)
 	{
 		return UpgradesManager.GetPointer().ApllyUpgradeToUnitPrice(type, GameNumbersManager.GetPointer().GetUnitPrice(type));
@@ -92,11 +87,6 @@ public class TDLevelManager : MonoBehaviour, IGridObjectStatusListner
 		{
 			Defeat();
 		}
-	}
-
-	public bool HasLevelEnded()
-	{
-		return m_LevelEnded;
 	}
 
 	public void Victory()
