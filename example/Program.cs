@@ -58,7 +58,7 @@ public static class Program
 			case "wait": Wait(float.Parse(arg ?? "1", CultureInfo.InvariantCulture)); return null;
 			case "show": Console.Write(Show()); return null;
 		}
-		return "commands: press NAME | touch NAME | touch X Z | wait SECONDS | show | quit";
+		return "commands: press NAME | touch NAME [NAME2] | touch X Z | wait SECONDS | show | quit";
 	}
 
 	public static void Wait(float seconds)
@@ -81,24 +81,32 @@ public static class Program
 		return "no visible control " + name;
 	}
 
+	// a touch on a grid point (X Z) or an object; with a second object, dragged onto it before it ends
 	public static string Touch(string[] words)
 	{
-		Vector3 point;
-		if (words.Length == 3)
+		float x, z;
+		var points = new List<Vector3>();
+		if (words.Length == 3 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x) && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out z))
 		{
-			point = new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), 0, float.Parse(words[2], CultureInfo.InvariantCulture));
+			points.Add(new Vector3(x, 0, z));
 		}
 		else
 		{
-			GameObject target = words.Length == 2 ? GameObject.Find(words[1]) : null;
-			if (target == null) return "nothing named " + (words.Length == 2 ? words[1] : "");
-			point = target.transform.position;
+			for (int i = 1; i < words.Length; ++i)
+			{
+				GameObject target = GameObject.Find(words[i]);
+				if (target == null) return "nothing named " + words[i];
+				points.Add(target.transform.position);
+			}
 		}
+		if (points.Count == 0) return "touch what?";
 		if (Camera.main == null) return "this scene takes no touches";
-		Vector3 screen = Camera.main.WorldToScreenPoint(point);
-		Input.SetMouse(true, screen);
-		Engine.Step(FrameTime);
-		Input.SetMouse(false, screen);
+		foreach (Vector3 point in points)
+		{
+			Input.SetMouse(true, Camera.main.WorldToScreenPoint(point));
+			Engine.Step(FrameTime);
+		}
+		Input.SetMouse(false, Camera.main.WorldToScreenPoint(points[points.Count - 1]));
 		Wait(0.5f);
 		return null;
 	}

@@ -48,6 +48,22 @@ public class MapTests : GameTest
 	}
 
 	[Fact]
+	public void ATouchDraggedOntoAnotherHutIsHandedToItAndClicksIt()
+	{
+		CampaignManager.GetPointer().GetLevelWithId(1).SaveResult(1);
+		GameSaveManager.GetPointer().SetIntToSave(GameSaveManager.ESavedIntsTypes.Greetings_tutorial_displayed, 1);
+		Load("MapOfMaps");
+		Transform hut1 = GameObject.Find("Hut1").transform;
+		Input.SetMouse(true, Camera.main.WorldToScreenPoint(hut1.position));
+		Engine.Step(Program.FrameTime);
+		Assert.Equal(1.2f, hut1.localScale.x);
+
+		Assert.Null(Program.Touch(new[] { "touch", "Hut1", "Hut2" }));
+		Assert.Equal(1.0f, hut1.localScale.x);
+		Assert.Contains("TutorialText: Grandpa Timmi: More robots are coming down the river road.", Show());
+	}
+
+	[Fact]
 	public void TheVillageButtonAndTheQuitQuestion()
 	{
 		Load("MapOfMaps");
