@@ -27,6 +27,7 @@ public static class LevelScenes
 		public Type tutorial;
 		public bool tutorialShowsStart;
 		public bool timmi;
+		public bool animalsDieForReal;
 	}
 
 	public static readonly string[] Animals = { "Lion", "Monkey", "Panda", "Frog" };
@@ -58,13 +59,13 @@ public static class LevelScenes
 			new LevelSpec { id = 6, tutorial = typeof(RhinoLevelTutorial), tutorialShowsStart = true, money = 150,
 				spawners = new[] { Spawner(1, 2, top, W(R("Robot", 2, 1), R("Robot", 1, 2))), Spawner(1, 6, bottom, W(R("BlowUpRobot", 2, 2))) } },
 			new LevelSpec { id = 7, tutorial = typeof(ElectricRobotTutorial), money = 150,
-				spawners = new[] { Spawner(1, 2, top, W(R("ElectricRobot", 2, 1)), W(R("Robot", 2, 1), R("ElectricRobot", 2, 1))) } },
+				spawners = new[] { Spawner(1, 2, top, W(R("ElectricRobot", 2, 1)), W(R("Robot", 2, 1), R("ElectricRobot", 2, 2))) } },
 			new LevelSpec { id = 8, tutorial = typeof(SkunkLevelTutorial), tutorialShowsStart = true, money = 150,
-				spawners = new[] { Spawner(1, 2, top, W(R("Robot", 2, 1), R("RepairRobot", 1, 1))), Spawner(1, 6, bottom, W(R("ArmoredRobot", 2, 2))) } },
+				spawners = new[] { Spawner(1, 2, top, W(R("Robot", 2, 1), R("RepairRobot", 1, 2))), Spawner(1, 6, bottom, W(R("ArmoredRobot", 2, 2))) } },
 			new LevelSpec { id = 9, tutorial = typeof(YellowSurfaceLevelTutorial), tutorialShowsStart = true, money = 200,
-				spawners = new[] { Spawner(1, 2, top, W(R("BlowUpRobot", 2, 1), R("RepairRobot", 1, 1)), W(R("ElectricRobot", 2, 1))) } },
-			new LevelSpec { id = 10, timmi = true, money = 200,
-				spawners = new[] { Spawner(1, 2, top, W(R("Robot", 2, 1), R("ShootingRobot", 2, 1))), Spawner(1, 6, bottom, W(R("ArmoredRobot", 2, 1), R("ElectricRobot", 1, 2))) } },
+				spawners = new[] { Spawner(1, 2, top, W(R("BlowUpRobot", 2, 1), R("RepairRobot", 1, 2)), W(R("ElectricRobot", 2, 1))) } },
+			new LevelSpec { id = 10, timmi = true, animalsDieForReal = true, money = 200,
+				spawners = new[] { Spawner(1, 2, top, W(R("Robot", 2, 1), R("ShootingRobot", 2, 2))), Spawner(1, 6, bottom, W(R("ArmoredRobot", 2, 1), R("ElectricRobot", 1, 2))) } },
 		};
 	}
 
@@ -125,6 +126,7 @@ public static class LevelScenes
 		GameObject go = Unit(name, false, life, damage, range, 2.0f);
 		UserControlledLogic animal = (UserControlledLogic)go.AddComponent(logic);
 		animal.m_BearType = type;
+		animal.m_Immortal = true;	// a dead animal comes back after its time (TDLogic), unless the level's animals die for real
 		Make.Add<AnimatingObjectTD>(go).m_ShotTime = 0.3f;
 		Make.Add<MenuStatsIncreaseObject>(go);
 		Make.Add<UpgradableObjectTD>(go);
@@ -144,15 +146,19 @@ public static class LevelScenes
 		Robot("Robot", typeof(RobotLogicTD), RobotLogicTD.ERobotType.Unkonown, 60, 10, 1.5f);
 		Robot("ShootingRobot", typeof(RobotLogicTD), RobotLogicTD.ERobotType.Shooting, 50, 8, 3.0f);
 		RobotLogicTD armored = Robot("ArmoredRobot", typeof(RobotLogicTD), RobotLogicTD.ERobotType.Armored, 150, 10, 1.5f);
+		armored.m_Behavior = RobotLogicTD.ERobotBehavior.AGRESSIVE;
 		((GridObject)armored.GetComponent(typeof(GridObject))).m_SpecialAttributes = (int)GridObject.ESpecialAttributes.Armored;
 		RobotLogicTD electric = Robot("ElectricRobot", typeof(RobotLogicTD), RobotLogicTD.ERobotType.Electric, 60, 5, 2.0f);
-		((ShootingObject)electric.GetComponent(typeof(ShootingObject))).m_ElectrecuteTime = 3;
+		ShootingObject electricShoot = (ShootingObject)electric.GetComponent(typeof(ShootingObject));
+		electricShoot.m_ElectrecuteTime = 3;
+		electricShoot.m_ShootInterval = 5;	// longer than the electrecution, so that its target recovers between hits
 		RobotLogicBlowUpTD blowUp = (RobotLogicBlowUpTD)Robot("BlowUpRobot", typeof(RobotLogicBlowUpTD), RobotLogicTD.ERobotType.Unkonown, 40, 5, 1.5f);
 		GameObject explosion = Engine.NewPrefab("Explosion", s_Prefabs.transform);
 		Make.Add<ScalableExplosion>(explosion);
 		Make.Add<SelfDestroyer>(explosion);
 		blowUp.m_BlowUpEffectPrefab = explosion.transform;
 		blowUp.m_ExplosionRadius = 1.5f;
+		blowUp.m_Behavior = RobotLogicTD.ERobotBehavior.CRYSTAL_ATTACKER;
 		RobotLogicTD repair = Robot("RepairRobot", typeof(RobotRepairLogic), RobotLogicTD.ERobotType.Unkonown, 60, -15, 2.0f);
 		((ShootingObject)repair.GetComponent(typeof(ShootingObject))).m_ShootAtConflictSide = GridObject.ConflictSide.Robots;
 
@@ -234,6 +240,7 @@ public static class LevelScenes
 
 		TDLevelManager level = Make.Comp<TDLevelManager>("Level");
 		level.m_StartMoney = spec.money;
+		level.m_AnimalsDieForReal = spec.animalsDieForReal;
 		Make.Add<TDSpawnManager>(level.gameObject);
 
 		// the crystal

@@ -210,10 +210,51 @@ public class LevelTests : GameTest
 		Assert.True(WaitFor(() => logic.IsElectrecuted(), 10));
 		Assert.True(C<GridObject>(lion).HasAttribute((int)GridObject.ESpecialAttributes.Wet));
 		Assert.False(C<MovableObject>(lion).MoveTo(7, 7, false, true));
-		Object.Destroy(robot);
 		Assert.True(WaitFor(() => !logic.IsElectrecuted(), 5));
+		Assert.True(robot != null);	// it recovered while the robot still lives
 		Assert.False(C<GridObject>(lion).HasAttribute((int)GridObject.ESpecialAttributes.Wet));
 		Assert.True(C<MovableObject>(lion).MoveTo(7, 7, false, true));
+	}
+
+	[Fact]
+	public void AnAggressiveRobotGoesForAnAnimalOffItsWayAndACrystalAttackerPassesOneBesideIt()
+	{
+		Load("Level1");
+		LivingObject crystal = Find<LivingObject>("Crystal");
+		GameObject far = Spawn("Lion", 10, 8);
+		GameObject robot = Spawn("ArmoredRobot", 3, 4);
+		Engine.Step(Program.FrameTime);
+		C<TDLogic>(far).OnElectrecuted(30);	// it stands and does not fight back
+		Assert.True(WaitFor(() => C<LivingObject>(far).Life < 120, 15));
+		Object.Destroy(robot);
+
+		GameObject aside = Spawn("Lion", 9, 5);
+		Engine.Step(Program.FrameTime);
+		C<TDLogic>(aside).OnElectrecuted(30);
+		GameObject attacker = Spawn("BlowUpRobot", 3, 4);
+		Assert.True(WaitFor(() => attacker == null, 15));
+		Assert.True(crystal.Life < 400);
+		Assert.Equal(120, C<LivingObject>(aside).Life);
+	}
+
+	[Fact]
+	public void ADeadAnimalComesBackAfterItsTimeUnlessTheLevelsAnimalsDieForReal()
+	{
+		Load("Level1");
+		LivingObject lion = C<LivingObject>(Spawn("Lion", 8, 4));
+		Wait(0.5f);
+		lion.Damage(500, null, LivingObject.EDamageType.normal, Vector3.zero, Vector3.zero);
+		Wait(4);
+		Assert.True(lion.GetGridObj().IsDead());
+		Assert.True(WaitFor(() => !lion.GetGridObj().IsDead(), 5));
+		Assert.Equal(120, lion.Life);
+		Assert.True(C<MovableObject>(lion.gameObject).MoveTo(8, 6, false, true));
+
+		Load("Level10");
+		GameObject mortal = Spawn("Lion", 8, 4);
+		Wait(0.5f);
+		C<LivingObject>(mortal).Damage(500, null, LivingObject.EDamageType.normal, Vector3.zero, Vector3.zero);
+		Assert.True(WaitFor(() => mortal == null, 5));
 	}
 
 	[Fact]
