@@ -164,7 +164,7 @@ public static class LevelScenes
 
 		Animal("Lion", typeof(UserControlledLogic), UserControlledLogic.EBearTypes.Lion, 120, 20, 1.5f);
 		UserControlledLogic monkey = Animal("Monkey", typeof(UserControlledLogic), UserControlledLogic.EBearTypes.Monkey, 60, 10, 3.0f);
-		UserControlledLogic monkey2 = Animal("Monkey2", typeof(UserControlledLogic), UserControlledLogic.EBearTypes.Monkey, 90, 18, 3.5f);
+		UserControlledLogic monkey2 = Animal("Monkey2", typeof(UserControlledLogic), UserControlledLogic.EBearTypes.Monkey, 90, 18, 3.5f, false);	// an upgrade: no creation effect
 		((LivingObject)monkey2.GetComponent(typeof(LivingObject))).m_UpgradeLevel = 1;
 		UpgradableObjectTD upgradable = (UpgradableObjectTD)monkey.GetComponent(typeof(UpgradableObjectTD));
 		upgradable.m_UpgradeUnit1 = monkey2;

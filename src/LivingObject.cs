@@ -160,6 +160,7 @@ public class LivingObject : MonoBehaviour
 		copyLiving.m_Started = true;
 		copyLiving.m_Life = GetLifeLeftPercent() * copyLiving.GetMaxLife();
 		copyLiving.m_DeathReported = m_DeathReported;
+		copyLiving.m_Electrecuted = m_Electrecuted;
 		copyLiving.GetHealthbar();
 	}
 }

@@ -373,5 +373,19 @@ public class MovableObject : MonoBehaviour
 		MovableObject copyMovable = (MovableObject)copy.GetComponent(typeof(MovableObject));
 		copyMovable.m_UserPath = m_UserPath;
 		copyMovable.m_PathData = m_PathData;
+		// the copy goes on with the same steps, and keeps the state that stops it
+		copyMovable.m_Path = m_Path;
+		copyMovable.m_PathIdx = m_PathIdx;
+		copyMovable.m_Goal = m_Goal;
+		copyMovable.m_GoalCanBeBlocked = m_GoalCanBeBlocked;
+		copyMovable.m_PathMask = m_PathMask;
+		copyMovable.m_ChaseTarget = m_ChaseTarget;
+		copyMovable.m_Moving = m_Moving;
+		copyMovable.m_AtField = m_AtField;
+		copyMovable.m_StopOnNext = m_StopOnNext;
+		copyMovable.m_Next = m_Next;
+		copyMovable.m_NextPos = m_NextPos;
+		copyMovable.m_Dead = m_Dead;
+		copyMovable.m_Electrecuted = m_Electrecuted;
 	}
 }

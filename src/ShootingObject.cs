@@ -254,5 +254,7 @@ public class ShootingObject : MonoBehaviour
 	{
 		ShootingObject copyShoot = (ShootingObject)copy.GetComponent(typeof(ShootingObject));
 		copyShoot.ShootAt(m_HasTarget ? m_Target : null);
+		copyShoot.m_Dead = m_Dead;
+		copyShoot.m_Electrecuted = m_Electrecuted;
 	}
 }

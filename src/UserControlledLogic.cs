@@ -91,6 +91,7 @@ public class UserControlledLogic : TDLogic
 		base.OnUpgrade(copy);
 		UserControlledLogic copyLogic = (UserControlledLogic)copy.GetComponent(typeof(UserControlledLogic));
 		copyLogic.m_SpawnPlace = m_SpawnPlace;
+		copyLogic.m_BearAIState = m_BearAIState;
 		m_SpawnPlace = null;
 	}
 

@@ -48,6 +48,7 @@ public class UpgradeTests : GameTest
 		Engine.Step(Program.FrameTime);
 		C<TDLogic>(robot).OnElectrecuted(30);	// it stands and takes the monkey's shots
 		C<TDLogic>(wet).OnElectrecuted(8);
+		C<LivingObject>(wet).Damage(30, null, LivingObject.EDamageType.normal, Vector3.zero, Vector3.zero);
 		Wait(1);
 		Assert.Same(C<GridObject>(robot), C<ShootingObject>(fighter).GetShootTargetGridObj());
 		C<LivingObject>(fighter).Damage(30, null, LivingObject.EDamageType.normal, Vector3.zero, Vector3.zero);
@@ -73,6 +74,7 @@ public class UpgradeTests : GameTest
 		Assert.Equal(36, Damage(copy));
 		Assert.Equal(40, C<UpgradableObjectTD>(copy).GetMoneySpentOnUpgrades());
 
+		C<LivingObject>(LevelScenes.Prefab("Monkey2")).m_LifeRegenerationPerSec = 5;
 		TouchField(8, 6);
 		Press("Upgrade1");
 		Assert.Equal(0, Counter().GetEnergyAmount());
@@ -80,9 +82,29 @@ public class UpgradeTests : GameTest
 		Assert.True(C<TDLogic>(wetCopy).IsElectrecuted());
 		Assert.True(C<GridObject>(wetCopy).HasAttribute((int)GridObject.ESpecialAttributes.Wet));
 		Assert.True(Playing(wetCopy, "estart") || Playing(wetCopy, "eloop"));
-		Wait(8);
+		Assert.False(C<MovableObject>(wetCopy).MoveTo(8, 8, false, true));
+		Wait(3);
+		Assert.Equal(45, C<LivingObject>(wetCopy).Life, 1);
+		Wait(5);
 		Assert.False(C<TDLogic>(wetCopy).IsElectrecuted());
+		Assert.True(C<LivingObject>(wetCopy).Life > 45);
 		Assert.Equal(2, FloorGridManager.m_Singleton.GetAlliedUnitsCount());
+
+		// upgraded on its way, the copy goes on to the field it was sent to, past a robot in its range
+		Object.Destroy(copy);
+		Object.Destroy(wetCopy);
+		GameObject guard = Spawn("ArmoredRobot", 6, 8);
+		Spawn("Monkey", 11, 7);
+		Engine.Step(Program.FrameTime);
+		C<TDLogic>(guard).OnElectrecuted(30);
+		Counter().ModifyAmount(40);
+		TouchField(11, 7);
+		TouchField(3, 7);
+		Wait(0.3f);
+		Touch("Monkey(Clone)");
+		Press("Upgrade1");
+		Assert.True(WaitFor(() => AnimalAt(3, 7) != null, 5));
+		Assert.Equal("Monkey2(Clone)", AnimalAt(3, 7).name);
 	}
 
 	[Fact]
