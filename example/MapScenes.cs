@@ -6,7 +6,7 @@ public static class MapScenes
 	public static readonly VilligeHut.EHutTypes[] LevelUnlocks = {
 		VilligeHut.EHutTypes.Monkey, VilligeHut.EHutTypes.Lion, VilligeHut.EHutTypes.minigame1, VilligeHut.EHutTypes.Panda,
 		VilligeHut.EHutTypes.Rhino, VilligeHut.EHutTypes.Skunk, VilligeHut.EHutTypes.minigame2, VilligeHut.EHutTypes.Frog,
-		VilligeHut.EHutTypes.Kangaroo, VilligeHut.EHutTypes.none };
+		VilligeHut.EHutTypes.Hero, VilligeHut.EHutTypes.Kangaroo };	// Timmi's hut opens before his level
 
 	public static void Register()
 	{
@@ -53,6 +53,7 @@ public static class MapScenes
 		MomHUDLogic hud = Make.Comp<MomHUDLogic>("HUD");
 		hud.m_MapExitPanel = Make.Panel("MapExitPanel", hud.transform);
 		hud.m_VilligeButton = Make.Button("Villige", hud.m_MapExitPanel.transform, hud, "OnVilligeButtonClicked");
+		Make.Add<Renderer>(hud.m_VilligeButton.gameObject);	// its art, hidden with the button
 		Make.Button("Exit", hud.m_MapExitPanel.transform, hud, "OnExitButtonClicked");
 		hud.m_AchLBPanel = Make.Panel("AchLBPanel", hud.transform);
 		hud.m_QuitQuestionPanel = Make.Panel("QuitQuestion", hud.transform, true);

@@ -10,14 +10,13 @@ public static class VillageScene
 	{
 		UpgradesManager manager = Make.Add<UpgradesManager>(Engine.NewPrefab("UpgradesManager"));
 		manager.m_Upgrades = new UpgradeTD[] {
-			Upgrade(6, UserControlledLogic.EBearTypes.Monkey, 1, 10, "Monkey: sharper sticks"),	// VilligeTutorial1_buy_upgrade's
+			Upgrade(6, UserControlledLogic.EBearTypes.Monkey, 1, 0, "Monkey: sharper sticks"),	// VilligeTutorial1_buy_upgrade's: what any win of level 1 pays
 			Upgrade(7, UserControlledLogic.EBearTypes.Monkey, 2, 100, "Monkey: tough fur", 6),
 			Upgrade(1, UserControlledLogic.EBearTypes.Lion, 2, 50, "Lion: mighty roar"),
 			Upgrade(2, UserControlledLogic.EBearTypes.Lion, 3, 150, "Lion: king's mane", 1),
 			Upgrade(3, UserControlledLogic.EBearTypes.Panda, 2, 80, "Panda: bamboo snack"),
 			Upgrade(4, UserControlledLogic.EBearTypes.Rhino, 3, 120, "Rhino: thick skin"),
 			Upgrade(5, UserControlledLogic.EBearTypes.Rhino, 4, 200, "Rhino: charge", 4),
-			// no hut sells these: a saved game may hold them (what the village changes in a level)
 			Upgrade(8, UserControlledLogic.EBearTypes.Monkey, 3, 150, "Monkey: quick paws", 6),
 			Upgrade(9, UserControlledLogic.EBearTypes.Lion, 4, 200, "Lion: pride", 1),
 			Upgrade(10, UserControlledLogic.EBearTypes.Hero, 2, 100, "Timmi: spell book"),
@@ -82,10 +81,11 @@ public static class VillageScene
 		counter.m_StarsSprite = Make.Text("Stars", counter.transform);
 		counter.m_EnergySprite = Make.Text("Energy", counter.transform);
 
-		VilligeHut monkeys = Hut("MonkeyHut", VilligeHut.EHutTypes.Monkey, 4, 4, window, 6, 7);
-		Hut("LionHut", VilligeHut.EHutTypes.Lion, 10, 4, window, 1, 2);
+		VilligeHut monkeys = Hut("MonkeyHut", VilligeHut.EHutTypes.Monkey, 4, 4, window, 6, 7, 8);
+		Hut("LionHut", VilligeHut.EHutTypes.Lion, 10, 4, window, 1, 2, 9);
 		Hut("PandaHut", VilligeHut.EHutTypes.Panda, 16, 4, window, 3);
 		Hut("RhinoHut", VilligeHut.EHutTypes.Rhino, 4, 12, window, 4, 5);
+		Hut("TimmiHut", VilligeHut.EHutTypes.Hero, 16, 9, window, 10, 11);
 		VilligeHut minigame1 = Hut("ShootingHut", VilligeHut.EHutTypes.minigame1, 10, 14, window);
 		VilligeHut minigame2 = Hut("MemoryHut", VilligeHut.EHutTypes.minigame2, 16, 14, window);
 

@@ -7,6 +7,9 @@ public class MomTutorialBase : MonoBehaviour, TutorialTextDisplayControlListner
 
 	HerePointer m_CreatedHerePointer;
 
+	// one tutorial a visit: the first that is due runs to its end, the others wait for a later visit
+	static MomTutorialBase m_RunningTutorial = null;
+
 	bool m_TimeDependantActionRunning = false;
 	float m_TimeTillAction;
 
@@ -27,13 +30,22 @@ public class MomTutorialBase : MonoBehaviour, TutorialTextDisplayControlListner
 
 	protected virtual void Start()
 	{
-		if (ShouldBeStarted())
+		if (m_RunningTutorial == null && ShouldBeStarted())
 		{
+			m_RunningTutorial = this;
 			StartTutorial();
 		}
 		else
 		{
 			Destroy(this);
+		}
+	}
+
+	protected virtual void OnDestroy()
+	{
+		if (m_RunningTutorial == this)
+		{
+			m_RunningTutorial = null;
 		}
 	}
 

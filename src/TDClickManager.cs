@@ -47,8 +47,9 @@ public class TDClickManager : MonoBehaviour
 		{
 			UpdatePointerObject();
 
+			// a drag is handed on only while something clickable is under the pointer
 			IClickableObject target = GetTouchTarget();
-			if (target != null)
+			if (target != null && m_Touch.last_pointer_obj != null)
 			{
 				target.HandleMouseDrag(m_Touch);
 			}

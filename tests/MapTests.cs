@@ -77,6 +77,9 @@ public class MapTests : GameTest
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 
 		Load("MapOfMaps");
+		Assert.Equal("no visible control Villige", Program.Press("Villige"));	// no village hut is open yet
+		CampaignManager.GetPointer().GetLevelWithId(1).SaveResult(1);
+		Load("MapOfMaps");
 		Press("Villige");
 		Wait(1);
 		Assert.Equal("Villige", Application.loadedLevelName);

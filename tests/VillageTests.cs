@@ -73,9 +73,9 @@ public class VillageTests : GameTest
 	}
 
 	[Fact]
-	public void TheBuyUpgradeTutorialLeadsToTheMonkeysFirstUpgradeAndEnds()
+	public void TheBuyUpgradeTutorialLeadsToTheMonkeysFirstUpgradeAndEndsAndTheMinigameTutorialWaitsForTheNextVisit()
 	{
-		SavedGame(1, 10, VilligeHut.EHutTypes.Monkey, VilligeHut.EHutTypes.Lion);
+		SavedGame(1, 0, VilligeHut.EHutTypes.Monkey, VilligeHut.EHutTypes.Lion, VilligeHut.EHutTypes.minigame1);	// a first win of level 1 pays 1 star
 		Load("Villige");
 		Wait(1.5f);
 		string show = Show();
@@ -86,6 +86,7 @@ public class VillageTests : GameTest
 		Assert.Contains("PointerLabel: points at MonkeyHut", Show());
 
 		Touch("LionHut");	// only the hut it points at takes touches
+		Assert.Null(Program.Touch(new[] { "touch", "MonkeyHut", "Ground" }));	// dragged off onto nothing clickable
 		Assert.DoesNotContain("[UpgradeWindow]", Show());
 		Wait(1f);
 		Assert.Contains("CameraView: over x 4, z 4", Show());
@@ -116,5 +117,9 @@ public class VillageTests : GameTest
 		Assert.Contains("<ExitToMap>", show);
 		Touch("LionHut");	// every hut takes touches again
 		Assert.Contains("[UpgradeWindow]", Show());
+
+		Load("Villige");
+		Wait(1.5f);
+		Assert.Contains("TutorialText: A new hut has opened in the village!", Show());
 	}
 }
