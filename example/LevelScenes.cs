@@ -22,6 +22,7 @@ public static class LevelScenes
 		public int id, sizeX = 16, sizeZ = 9, crystalX = 14, crystalZ = 4, money = 100;
 		public float crystalLife = 400;
 		public int[] allyPlaces = { 8, 4, 10, 2, 10, 6 };
+		public string[] animals = Animals;	// the buy buttons
 		public int[] walls = new int[0];	// blocked fields, x, z pairs
 		public SpawnerSpec[] spawners;
 		public Type tutorial;
@@ -47,7 +48,7 @@ public static class LevelScenes
 		int[] top = { 6, 2, 11, 3 }, bottom = { 6, 6, 11, 5 };
 		return new LevelSpec[] {
 			new LevelSpec { id = 1, spawners = new[] { Spawner(1, 2, top, W(R("Robot", 2, 1)), W(R("Robot", 2, 1), R("Robot", 1, 2))) } },
-			new LevelSpec { id = 2, tutorial = typeof(SecondLevelTutorial), tutorialShowsStart = true,
+			new LevelSpec { id = 2, tutorial = typeof(SecondLevelTutorial), tutorialShowsStart = true, allyPlaces = new[] { 8, 4, 10, 2 }, animals = new[] { "Lion", "Monkey" },
 				spawners = new[] { Spawner(1, 2, top, W(R("Robot", 2, 2)), W(R("Robot", 2, 2), R("Robot", 1, 2))) } },
 			new LevelSpec { id = 3, crystalLife = 200, tutorial = typeof(ShootingRobotTutorial),
 				spawners = new[] { Spawner(1, 2, top, W(R("Robot", 2, 1), R("ShootingRobot", 1, 2))), Spawner(1, 6, bottom, W(R("ShootingRobot", 2, 2))) } },
@@ -176,7 +177,7 @@ public static class LevelScenes
 		UserControlledLogic frog = Animal("Frog", typeof(BearHealerLogic), UserControlledLogic.EBearTypes.Frog, 60, -10, 2.0f);
 		((ShootingObject)frog.GetComponent(typeof(ShootingObject))).m_ShootAtConflictSide = GridObject.ConflictSide.Animals;
 		frog.m_Behavior = UserControlledLogic.EBehavior.WorkerCoward;
-		Animal("Pinguins", typeof(UserControlledLogic), UserControlledLogic.EBearTypes.Pinguins, 80, 8, 1.5f).m_VisibilityRadius = 1.5f;	// they hold their field
+		Animal("Pinguins", typeof(UserControlledLogic), UserControlledLogic.EBearTypes.Pinguins, 300, 8, 1.5f).m_VisibilityRadius = 1.5f;	// they hold their field and outlive the level 5 tutorial's demonstration
 		UserControlledLogic timmi = Animal("Timmi", typeof(TimmiLogic), UserControlledLogic.EBearTypes.Hero, 100, 15, 2.0f, false);
 		HeroSpellsChooser spells = Make.Add<HeroSpellsChooser>(timmi.gameObject);
 		spells.m_Spell.m_TypeModifierId = 1;
@@ -219,15 +220,15 @@ public static class LevelScenes
 		hud.m_EnergyCounter.m_EnergyText = Make.Text("Energy", hud.transform);
 		hud.m_ButtonsManager = Make.Add<HUDButtonsManager>(hud.gameObject);
 		hud.m_BuyPanel = Make.Panel("BuyPanel", hud.transform, true);
-		HUDBuyBearButtonLogic[] buy = new HUDBuyBearButtonLogic[Animals.Length];
-		for (int i = 0; i < Animals.Length; ++i)
+		HUDBuyBearButtonLogic[] buy = new HUDBuyBearButtonLogic[spec.animals.Length];
+		for (int i = 0; i < buy.Length; ++i)
 		{
-			UIButton button = Make.Button("Buy" + Animals[i], hud.m_BuyPanel.transform, null, "OnBuyButtonPressed");
+			UIButton button = Make.Button("Buy" + spec.animals[i], hud.m_BuyPanel.transform, null, "OnBuyButtonPressed");
 			buy[i] = Make.Add<HUDBuyBearButtonLogic>(button.gameObject);	// on the button, as the tutorials point at it
 			button.scriptWithMethodToInvoke = buy[i];
-			buy[i].m_BearPrefab = (UserControlledLogic)Prefab(Animals[i]).GetComponent(typeof(UserControlledLogic));
+			buy[i].m_BearPrefab = (UserControlledLogic)Prefab(spec.animals[i]).GetComponent(typeof(UserControlledLogic));
 			buy[i].m_Button = button;
-			buy[i].m_PriceText = Make.Text("Price" + Animals[i], buy[i].transform);
+			buy[i].m_PriceText = Make.Text("Price" + spec.animals[i], buy[i].transform);
 		}
 		hud.m_UnitPanel = Make.Panel("UnitPanel", hud.transform, true);
 		HUDBottomPanelLogic bottom = Make.Add<HUDBottomPanelLogic>(hud.m_UnitPanel.gameObject);
@@ -324,7 +325,7 @@ public static class LevelScenes
 			Set(tutorial, "m_DummyMoveHereSurface", Make.Obj("MoveHere", null, 7, 3).transform);
 			Set(tutorial, "m_BestLevelViewPoint", Make.Obj("ViewPoint", null, 8, 4).transform);
 			Set(tutorial, "m_BottomPanelLogic", bottom);
-			Set(tutorial, "m_SpawnPlacesToTurnOff", new SpawnPlace[] { places[1], places[2] });
+			Set(tutorial, "m_SpawnPlacesToTurnOff", places.Skip(1).ToArray<SpawnPlace>());
 			Set(tutorial, "m_RobotSpawnPlace", firstPortal);
 			Set(tutorial, "m_RobotToCreatePrefab", Prefab("Robot").GetComponent(typeof(RobotLogicTD)));
 			Set(tutorial, "m_PinguinsPlaceMarker", Make.Obj("PinguinsPlace", null, 6, 4).transform);

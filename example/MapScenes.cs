@@ -16,6 +16,7 @@ public static class MapScenes
 		{
 			campaign.m_Levels[i] = new CampaignLevel { m_LevelId = i + 1, m_SceneName = "Level" + (i + 1), m_NameTextId = "level_name_" + (i + 1), m_UnlocksHut = LevelUnlocks[i] };
 		}
+		campaign.m_Levels[1].m_RequiredUpgradeId = 6;	// its tutorial upgrades a monkey, which only the village's upgrade 6 allows
 		Engine.RegisterResource("CampaignManager", campaign.gameObject);
 		Engine.RegisterScene("MapOfMaps", MapOfMaps);
 		Engine.RegisterScene("Story", Story);

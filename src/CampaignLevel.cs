@@ -7,13 +7,18 @@ public class CampaignLevel
 	public string m_SceneName;
 	public string m_NameTextId;
 	public VilligeHut.EHutTypes m_UnlocksHut = VilligeHut.EHutTypes.none;
+	public int m_RequiredUpgradeId = -1;	// a village upgrade the level needs, or -1
 
 	[System.NonSerialized]
 	public CampaignLevel m_PreviousLevel;
 
-	// the first level, or the one after a won level
+	// the first level, or the one after a won level, once the upgrade it needs is bought
 	public bool CanBePlayed()
 	{
+		if (m_RequiredUpgradeId != -1 && !UpgradesManager.GetPointer().GetUpgradeWithId(m_RequiredUpgradeId).IsEnabled())
+		{
+			return false;
+		}
 		return m_PreviousLevel == null || m_PreviousLevel.IsWon();
 	}
 

@@ -70,7 +70,7 @@ public class HUDButtonsManager : MonoBehaviour
 
 	public void OnFloorTouched(Vector3 point)
 	{
-		if (m_SelectedSpawnPlace && m_SelectedSpawnPlace.m_CanBeUnselected)
+		if (m_SelectedSpawnPlace && m_SelectedSpawnPlace.m_CanBeUnselected && m_SelectedSpawnPlace.IsClickable())
 		{
 			UnselectSpawnPlace();
 		}

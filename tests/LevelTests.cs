@@ -23,7 +23,6 @@ public class LevelTests : GameTest
 		Assert.True(WaitFor(() => Application.loadedLevelName == "MapOfMaps", 120));
 
 		Assert.True(CampaignManager.GetPointer().GetLevelWithId(1).GetNumStars() > 0);
-		Assert.True(CampaignManager.GetPointer().GetLevelWithId(2).CanBePlayed());
 		Assert.True(GameSaveManager.GetPointer().GetNumEnergy() > 0);
 	}
 

@@ -6,13 +6,18 @@ using Xunit;
 public class MapTests : GameTest
 {
 	[Fact]
-	public void OnlyTheFirstLevelAndTheOnesAfterAWonLevelCanBePlayed()
+	public void OnlyTheFirstLevelAndTheOnesAfterAWonLevelCanBePlayedOnceTheUpgradeTheyNeedIsBought()
 	{
 		CampaignManager.GetPointer().GetLevelWithId(1).SaveResult(2);
 		Load("MapOfMaps");
 		string show = Show();
 		Assert.Contains("(Hut1Played)", show);
 		Assert.Equal(2, Regex.Matches(show, "Star\\(Clone\\)").Count);
+		Assert.DoesNotContain("Hut2", show);	// level 2 needs the village's upgrade 6
+
+		UpgradesManager.GetPointer().GetUpgradeWithId(6).Enable();
+		Load("MapOfMaps");
+		show = Show();
 		Assert.Contains("(Hut2NotPlayed)", show);
 		Assert.DoesNotContain("Hut3", show);
 
@@ -51,6 +56,7 @@ public class MapTests : GameTest
 	public void ATouchDraggedOntoAnotherHutIsHandedToItAndClicksIt()
 	{
 		CampaignManager.GetPointer().GetLevelWithId(1).SaveResult(1);
+		UpgradesManager.GetPointer().GetUpgradeWithId(6).Enable();
 		GameSaveManager.GetPointer().SetIntToSave(GameSaveManager.ESavedIntsTypes.Greetings_tutorial_displayed, 1);
 		Load("MapOfMaps");
 		Transform hut1 = GameObject.Find("Hut1").transform;

@@ -20,12 +20,15 @@ public class TutorialTests : GameTest
 		UpgradesManager.GetPointer().GetUpgradeWithId(6).Enable();	// bought in the village's first tutorial
 		Load("Level2");
 		Assert.DoesNotContain("<Start>", Show());
+		Assert.Null(GameObject.Find("Place3"));	// only the places and buttons the tutorial names
+		Assert.Null(GameObject.Find("BuyFrog"));
 		Assert.True(WaitFor(() => Show().Contains("<Next>"), 2));
 		Assert.StartsWith("Robots are coming!", Text());
 		Press("Next");
 		AssertPointsAt("Place1");
 		Touch("Place1");
 		AssertPointsAt("BuyLion");
+		Assert.Null(Program.Touch(new[] { "touch", "3", "3" }));	// the place the tutorial holds stays selected
 		Press("BuyLion");
 		Assert.Equal("Well done! Your lion is ready to fight.", Text());
 		Press("Next");
