@@ -590,7 +590,7 @@ public class AnimatingObjectTD : MonoBehaviour
 		}
 		else
 		{
-			m_AnimationComponent.Stop();
+			if(m_AnimationComponent) m_AnimationComponent.Stop();
 			ReportDeathEnd();
 		}
 		
@@ -607,7 +607,7 @@ public class AnimatingObjectTD : MonoBehaviour
 		}
 		else
 		{
-			m_AnimationComponent.Stop();
+			if(m_AnimationComponent) m_AnimationComponent.Stop();
 		}
 		m_IsFighting = false;
 		m_IsShooting = false;
@@ -648,8 +648,8 @@ public class AnimatingObjectTD : MonoBehaviour
 		}
 		else
 		{
-			m_AnimationComponent.Stop();
-			ReportDeathEnd();
+			if(m_AnimationComponent) m_AnimationComponent.Stop();
+			ReportResurrectEnd();
 		}
 	}
 
@@ -669,7 +669,7 @@ public class AnimatingObjectTD : MonoBehaviour
 		}
 		else
 		{
-			m_AnimationComponent.Stop();
+			if(m_AnimationComponent) m_AnimationComponent.Stop();
 		}
 
 		m_AnimState = EAnimState.Dead;

@@ -249,6 +249,18 @@ public class LevelTests : GameTest
 		Assert.Equal(120, lion.Life);
 		Assert.True(C<MovableObject>(lion.gameObject).MoveTo(8, 6, false, true));
 
+		// a unit with no model, and one whose model has only a death loop, die and come back alive
+		GameObject prefab = LevelScenes.Prefab("Lion");
+		prefab.transform.Find("model").parent = null;
+		LivingObject bare = C<LivingObject>(Spawn("Lion", 8, 6));
+		Make.Add<Animation>(Engine.NewPrefab("model", prefab.transform)).AddState("dloop", 1);
+		LivingObject looped = C<LivingObject>(Spawn("Lion", 10, 2));
+		Wait(0.5f);
+		bare.Damage(500, null, LivingObject.EDamageType.normal, Vector3.zero, Vector3.zero);
+		looped.Damage(500, null, LivingObject.EDamageType.normal, Vector3.zero, Vector3.zero);
+		Assert.True(WaitFor(() => !bare.GetGridObj().IsDead() && !looped.GetGridObj().IsDead(), 10));
+		Assert.False(((Animation)looped.GetComponentInChildren(typeof(Animation)))["dloop"].enabled);
+
 		Load("Level10");
 		GameObject mortal = Spawn("Lion", 8, 4);
 		Wait(0.5f);
