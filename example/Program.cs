@@ -55,7 +55,7 @@ public static class Program
 		{
 			case "press": return Press(arg);
 			case "touch": return Touch(words);
-			case "wait": Wait(float.Parse(arg ?? "1", CultureInfo.InvariantCulture)); return null;
+			case "wait": float seconds; if (!float.TryParse(arg ?? "1", NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) break; Wait(seconds); return null;
 			case "show": Console.Write(Show()); return null;
 		}
 		return "commands: press NAME | touch NAME [NAME2] | touch X Z | wait SECONDS | show | quit";

@@ -32,6 +32,8 @@ public class MenuTests : GameTest
 		Assert.Contains("<Continue> (disabled)", show);
 		Assert.DoesNotContain("Debug", show);
 		Assert.False(MusicPlaying());
+		Assert.StartsWith("commands:", Program.Run(new[] { "wait", "two" }));
+		Assert.StartsWith("commands:", Program.Run(new[] { "wait", "1", "2" }));
 		Wait(1.5f);
 		Assert.True(MusicPlaying());
 	}
