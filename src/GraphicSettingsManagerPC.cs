@@ -90,7 +90,8 @@ public class GraphicSettingsManagerPC : MonoBehaviour
 
 	void ApplySettings(int resolution_idx, bool fullscreen, int quality)
 	{
-		Resolution resolution = Screen.resolutions[resolution_idx];
+		Resolution[] resolutions = Screen.resolutions;	// an index saved on a display with other modes keeps the current size
+		Resolution resolution = resolution_idx >= 0 && resolution_idx < resolutions.Length ? resolutions[resolution_idx] : new Resolution { width = Screen.width, height = Screen.height };
 		Screen.SetResolution(resolution.width, resolution.height, fullscreen);
 		QualitySettings.SetQualityLevel(quality);
 	}

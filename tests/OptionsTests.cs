@@ -60,6 +60,12 @@ public class OptionsTests : GameTest
 
 		Restart();
 		Assert.Equal(1024, Screen.height);
+
+		PlayerPrefs.SetInt("ResolutionIdx", 9);	// saved on a display with more modes
+		PlayerPrefs.SetInt("Quality", 1);
+		Restart();
+		Assert.Equal(720, Screen.height);	// the display's own size stays
+		Assert.Equal(1, QualitySettings.GetQualityLevel());
 	}
 
 	[Fact]
