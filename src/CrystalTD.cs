@@ -165,10 +165,12 @@ public class CrystalTD : MonoBehaviour, IGridObjectStatusListner, ILifeChangeLis
 		}
 		if(tostars == 1)
 		{
+			m_Crystal1.enabled = false;
 			m_Crystal2.enabled = false;
 			m_Crystal3.enabled = true;
 			m_ParticleSystem.emissionRate = 0.5f;
 		}
+		m_CurrentStarsVisualization = tostars;
 	}
 
 	public void OnDamageCrystal(float damage, GridObject agressor)

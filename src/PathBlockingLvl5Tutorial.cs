@@ -39,12 +39,14 @@ public class PathBlockingLvl5Tutorial : MonoBehaviour, TutorialTextDisplayContro
 			m_PlaceForLion == null || m_BuyLionButton == null || 
 			m_RobotSpawnPlace == null || m_RobotToCreatePrefab == null)
 		{
+			enabled = false;
 			Destroy(this);
 			return;
 		}
 
 		if(m_PinguinsPlaceMarker == null || m_PinguinsPrefab == null)
 		{
+			enabled = false;
 			Destroy(this);
 			return;
 		}

@@ -22,6 +22,7 @@ public class RhinoLevelTutorial : MonoBehaviour, TutorialTextDisplayControlListn
 		if(m_TutorialTextControl == null)
 		{
 			Debug.LogError("Something is missing");
+			Destroy(this);
 			return;
 		}
 	}

@@ -34,6 +34,7 @@ public class RobotCreationEffect : MonoBehaviour {
 		if( m_LightningEffect == null )
 		{
 			Debug.LogError( "Something missing" );
+			Destroy( this );
 			return;
 		}
 

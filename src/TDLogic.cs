@@ -483,8 +483,7 @@ public class TDLogic : IClickableObject, ILifeChangeListner
 
             if (closestTarget)
             {
-                EngageTarget(closestTarget);
-                return true;
+                return EngageTarget(closestTarget);
             }
             
             return false;
