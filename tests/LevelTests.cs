@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 using Xunit;
 
-// Levels (issues 8 and 9): the host's level scenes, run frame by frame.
+// Levels: the host's level scenes, run frame by frame.
 public class LevelTests : GameTest
 {
 	[Fact]

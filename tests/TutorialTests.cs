@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Level tutorials (issue 11): the second level's whole sequence, and the rule that skips a tutorial.
+// Level tutorials: the second level's whole sequence, and the rule that skips a tutorial.
 public class TutorialTests : GameTest
 {
 	static string Text()

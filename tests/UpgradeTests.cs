@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Upgrades in a level (issue 10): a unit's own upgrades, the village upgrades, modifiers.
+// Upgrades in a level: a unit's own upgrades, the village upgrades, modifiers.
 public class UpgradeTests : GameTest
 {
 	static EnergyCounter Counter()
