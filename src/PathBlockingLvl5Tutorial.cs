@@ -27,7 +27,7 @@ public class PathBlockingLvl5Tutorial : MonoBehaviour, TutorialTextDisplayContro
 	{
 		if(GameSaveManager.GetPointer().GetIntToSave(GameSaveManager.ESavedIntsTypes.Lvl5_tutorial_displayed) > 0)
 		{
-			HUDLogic.m_Singleton.ShowPanel(1024);
+			HUDLogic.m_Singleton.ShowPanel((int)HUDLogic.PanelFlags.StartPanel);
 			
 			Destroy(m_PlaceForLion.gameObject);
 			enabled = false;	// Destroy waits for the frame's end: no Update (step -5) before it
@@ -188,7 +188,7 @@ public class PathBlockingLvl5Tutorial : MonoBehaviour, TutorialTextDisplayContro
 			{
 				m_SpawnPlacesToTurnOff[i].OnSpawnedBearDestroyed();
 			}
-			HUDLogic.m_Singleton.ShowPanel(1024);
+			HUDLogic.m_Singleton.ShowPanel((int)HUDLogic.PanelFlags.StartPanel);
 			TDSpawnManager.m_Singleton.StartSpawnersWaveAnimInfinite();
 			SetNewMoneyAmount(m_MoneyToRestore);
 			GameSaveManager.GetPointer().SetIntToSave(GameSaveManager.ESavedIntsTypes.Lvl5_tutorial_displayed, 1);

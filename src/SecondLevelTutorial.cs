@@ -28,7 +28,7 @@ public class SecondLevelTutorial : MonoBehaviour, TutorialTextDisplayControlList
 	{
 		if(GameSaveManager.GetPointer().GetIntToSave(GameSaveManager.ESavedIntsTypes.Walking_tutorial_displayed) > 0)
 		{
-			HUDLogic.m_Singleton.ShowPanel(1024);
+			HUDLogic.m_Singleton.ShowPanel((int)HUDLogic.PanelFlags.StartPanel);
 			Destroy(this);
 			return;
 		}
@@ -158,7 +158,7 @@ public class SecondLevelTutorial : MonoBehaviour, TutorialTextDisplayControlList
 														LocalizationSystem.m_Singleton.GetLocalizedString("Tutorial_2_text_5")};
 			m_TutorialTextControl.DisplayTexts(tutorial_3_texts, this);		
 			m_TutorialTextControl.Reveal();	
-			HUDLogic.m_Singleton.HidePanelIfDisplayed(4);
+			HUDLogic.m_Singleton.HidePanelIfDisplayed((int)HUDLogic.PanelFlags.BuyPanel);
 		}
 		if(m_ActionNumber == 5)
 		{

@@ -14,7 +14,7 @@ public class SkunkLevelTutorial : MonoBehaviour, TutorialTextDisplayControlListn
 	{
 		if(GameSaveManager.GetPointer().GetIntToSave(GameSaveManager.ESavedIntsTypes.Skunk_tutorial_displayed) > 0)
 		{
-			HUDLogic.m_Singleton.ShowPanel(1024);
+			HUDLogic.m_Singleton.ShowPanel((int)HUDLogic.PanelFlags.StartPanel);
 			Destroy(this);
 			return;
 		}
@@ -43,10 +43,7 @@ public class SkunkLevelTutorial : MonoBehaviour, TutorialTextDisplayControlListn
 		m_ActionNumber++;
 		if(m_ActionNumber == 1)
 		{
-			int panelsToHide = 0;
-			panelsToHide = panelsToHide | 4;
-			panelsToHide = panelsToHide | 512;
-			HUDLogic.m_Singleton.HidePanelIfDisplayed(panelsToHide);
+			HUDLogic.m_Singleton.HidePanelIfDisplayed((int)HUDLogic.PanelFlags.BuyPanel | (int)HUDLogic.PanelFlags.UnitPanel);
 			HUDLogic.m_Singleton.GetButtonsManager().UnselectSpawnPlace();
 			m_ActionTimeDependant = false;
 			string[] tutorial_1_texts = new string[]{	LocalizationSystem.m_Singleton.GetLocalizedString("Skunk_Tutorial_text_1")};
@@ -55,7 +52,7 @@ public class SkunkLevelTutorial : MonoBehaviour, TutorialTextDisplayControlListn
 		}
 		if(m_ActionNumber == 2)
 		{
-			HUDLogic.m_Singleton.ShowPanel(1024);
+			HUDLogic.m_Singleton.ShowPanel((int)HUDLogic.PanelFlags.StartPanel);
 			GameSaveManager.GetPointer().SetIntToSave(GameSaveManager.ESavedIntsTypes.Skunk_tutorial_displayed, 1);
 		}
 	}

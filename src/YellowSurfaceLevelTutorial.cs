@@ -14,7 +14,7 @@ public class YellowSurfaceLevelTutorial : MonoBehaviour, TutorialTextDisplayCont
 	{
 		if(GameSaveManager.GetPointer().GetIntToSave(GameSaveManager.ESavedIntsTypes.YellowSurface_tutorial_displayed) > 0)
 		{
-			HUDLogic.m_Singleton.ShowPanel(1024);
+			HUDLogic.m_Singleton.ShowPanel((int)HUDLogic.PanelFlags.StartPanel);
 			Destroy(this);
 			return;
 		}
@@ -43,10 +43,7 @@ public class YellowSurfaceLevelTutorial : MonoBehaviour, TutorialTextDisplayCont
 		m_ActionNumber++;
 		if(m_ActionNumber == 1)
 		{
-			int panelsToHide = 0;
-			panelsToHide = panelsToHide | 4;
-			panelsToHide = panelsToHide | 512;
-			HUDLogic.m_Singleton.HidePanelIfDisplayed(panelsToHide);
+			HUDLogic.m_Singleton.HidePanelIfDisplayed((int)HUDLogic.PanelFlags.BuyPanel | (int)HUDLogic.PanelFlags.UnitPanel);
 			HUDLogic.m_Singleton.GetButtonsManager().UnselectSpawnPlace();
 			m_ActionTimeDependant = false;
 			string[] tutorial_1_texts = new string[]{	LocalizationSystem.m_Singleton.GetLocalizedString("Yellow_tutorial_text_1"),
@@ -56,7 +53,7 @@ public class YellowSurfaceLevelTutorial : MonoBehaviour, TutorialTextDisplayCont
 		}
 		if(m_ActionNumber == 2)
 		{
-			HUDLogic.m_Singleton.ShowPanel(1024);
+			HUDLogic.m_Singleton.ShowPanel((int)HUDLogic.PanelFlags.StartPanel);
 			GameSaveManager.GetPointer().SetIntToSave(GameSaveManager.ESavedIntsTypes.YellowSurface_tutorial_displayed, 1);
 		}
 	}
