@@ -95,8 +95,8 @@ public class CrystalTD : MonoBehaviour, IGridObjectStatusListner, ILifeChangeLis
 
 	void AddAttributesToGrid()
 	{
-		int occProb = 96;
-		int occOneCenter = 64;
+		int occProb = (int)FloorGridManager.EFieldAttributesFlags.end | (int)FloorGridManager.EFieldAttributesFlags.block_for_friendly;
+		int occOneCenter = (int)FloorGridManager.EFieldAttributesFlags.block_for_friendly;
 
 
 		int mx = m_GridObj.currPos.x;

@@ -10,7 +10,7 @@ public class RobotLogicBlowUpTD : RobotLogicTD
 	
 	public override void OnDeathAnimEnded( )
 	{
-		Transform exp = ( Transform )Instantiate( m_BlowUpEffectPrefab, transform.position, new Quaternion( 0.0f, 0.0f, 0.0f, 1.0f ) );
+		Transform exp = ( Transform )Instantiate( m_BlowUpEffectPrefab, transform.position, Quaternion.identity );
 		ScalableExplosion expscale = ( ScalableExplosion )exp.GetComponent( typeof( ScalableExplosion ) );
 		if( expscale)
 		{

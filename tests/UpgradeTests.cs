@@ -134,7 +134,7 @@ public class UpgradeTests : GameTest
 
 		ShootingObject lion = C<ShootingObject>(Spawn("Lion", 9, 4));
 		Assert.Equal(1, lion.m_NumBulletBounces);
-		Assert.Equal(16, lion.m_CurrentIgnoredTargetsMask);
+		Assert.Equal((int)GridObject.ESpecialAttributes.Armored, lion.m_CurrentIgnoredTargetsMask);
 	}
 
 	[Fact]
