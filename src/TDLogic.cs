@@ -264,7 +264,7 @@ public class TDLogic : IClickableObject, ILifeChangeListner
 
     private void UpdateModifiers()
     {
-        bool recalcy = m_RecalcModifiersVis;
+        bool recalcVis = m_RecalcModifiersVis;
         m_RecalcModifiersVis = false;
         for (int i = 0; i < m_Modifiers.Count; ++i)
         {
@@ -274,10 +274,10 @@ public class TDLogic : IClickableObject, ILifeChangeListner
                 modif.StopWorking();
                 m_Modifiers.RemoveAt(i);
                 --i;
-                recalcy = true;
+                recalcVis = true;
             }
         }
-        if (recalcy) UpdateEffectsVisualization();
+        if (recalcVis) UpdateEffectsVisualization();
     }
 
     protected virtual void UpdateOnInterval()
@@ -563,8 +563,8 @@ public class TDLogic : IClickableObject, ILifeChangeListner
         m_ResurrectElectrIn -= decrease;
     }
 
-    protected void SetNextUpdateTimeTo(float update_id)
+    protected void SetNextUpdateTimeTo(float time_till_update)
     {
-        m_TimeSinceLastUpdate = m_UpdateInterval - update_id;
+        m_TimeSinceLastUpdate = m_UpdateInterval - time_till_update;
     }
 }

@@ -53,9 +53,9 @@ public class UpgradableObjectTD : MonoBehaviour
 
         // pay for the upgrade
         HUDLogic.m_Singleton.GetEnergyCounter().ModifyAmount(-price);
-        UpgradableObjectTD upgradeX = (UpgradableObjectTD) copiedUpgradeUnit.GetComponent(typeof (UpgradableObjectTD));
+        UpgradableObjectTD copiedUpgradable = (UpgradableObjectTD) copiedUpgradeUnit.GetComponent(typeof (UpgradableObjectTD));
         //Upgrade must be paid as well
-        upgradeX.m_SpentMoneyOnUpgrades = m_SpentMoneyOnUpgrades + price;
+        copiedUpgradable.m_SpentMoneyOnUpgrades = m_SpentMoneyOnUpgrades + price;
 
         AnimatingObjectTD copiedAnimLogic = (AnimatingObjectTD) copiedUpgradeUnit.GetComponent(typeof (AnimatingObjectTD));
         copiedAnimLogic.OnUpgradeStart();
