@@ -40,7 +40,6 @@ public class RobotCreationEffect : MonoBehaviour {
 
 		Vector3 offset = transform.position;
 		offset.y +=8.0f;
-        offset.z = offset.z;
 		m_CreatedLightning = ( TDLightening )Instantiate( m_LightningEffect, offset, Quaternion.identity );
 		m_CreatedLightning.m_EndPosition = transform.position;
 		m_CreatedLightning.Initialize();
